@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Elvezo.Core.BasicTypes;
+using Elvezo.Core.DiscountFactors;
+using Elvezo.Core.InterestRates;
+using Elvezo.Core.PaymentType;
+using Elvezo.Core.Time;
+using Elvezo.Core.Time.Dates.DateGenerator;
+using Elvezo.Core.Time.Dates.DayCount;
+
+
+namespace Elvezo.Core.MoneyMath.AccountStream
+{
+    public static class AccountStreamCalculator
+    {
+
+
+        public static IEnumerable<IPaymentStatement> Calculate(
+            DateTime f,
+            DateTime t,
+            IDayCountConvention dayCountConvention,
+            TermsPrYear summaryFrequency,
+            DepositTimeSeries deposits,
+            PercentTimeSeries rates,
+            PercentTimeSeries inflation,
+            IInterestRateConvention interestRateConvention,
+            IDiscountFactors discounFactors,
+            IPaymentStatement[] singleDeposit)
+        {
+
+
+
+
+            singleDeposit = singleDeposit ?? new IPaymentStatement[0];
+
+            var cache = new DateGeneratorCache(new DateGeneratorUltimo((int)summaryFrequency));
+
+
+            var summary = IntervalUtils.Summary(f, t, cache).ToList();
+
+            var rateInflationSeries = rates.TimeSeries.Ts.Concat(inflation.TimeSeries.Ts).Distinct()
+                .Select(x => SeriesElement.Create(x, new
+                { rate = rates[x], inflation = inflation[x] })).Build();
+            var points = SegmentUtil.ToTimeSegment(rates.TimeSeries.Ts, TimeEvent.ChangeRate)
+                .Concat(SegmentUtil.ToTimeSegment(inflation.TimeSeries.Ts, TimeEvent.ChangeInflation))
+                .Concat(singleDeposit.Select(x => x.PaidAtTime))
+                .Concat(SegmentUtil.ToTimeSegment(deposits.Entries.Select(x => x.Interval.From <= f ? f : x.Interval.From), TimeEvent.DepositStart))
+                .Concat(SegmentUtil.ToTimeSegment(deposits.Entries.Select(x => x.Interval.To >= t ? t : x.Interval.To), TimeEvent.DepositEnd))
+                .Where(x => x.Time >= f && x.Time <= t).ToList();
+
+            var ss = singleDeposit.ToDictionary(x => x.PaidAtTime.Time, x => x);
+
+            decimal balance = 0;
+
+            var discountFactors = discounFactors;
+            var interestConvention = interestRateConvention;
+
+            foreach (var eventInterval in summary.Select(x => new
+            {
+                SummaryInterval = x,
+                EventInterval = IntervalUtils.FilterAsPtoU(IntervalUtils.ToTimePointIntervals(IntervalUtils.JoinTimePoints(
+                    new[] { x.From }.Concat(points.Where(x.IsInInterval)).Concat(new[] { x.To }))))
+            }))
+            {
+
+
+                foreach (var interval in eventInterval.EventInterval)
+                {
+
+                    var tf = interval.From.Time;
+                    var tt = interval.To.Time;
+
+                    var rate_infl = rateInflationSeries[tf];
+
+                    var pay_b = ss.TryGetValue(tf, out var payment) ? payment : null;
+
+                    var pay_delta = pay_b?.Amount.AsNominal(tf, discountFactors).Amount ?? 0;
+
+                    var pay_a = ss.TryGetValue(tt, out var payment_t) ? payment_t : null;
+
+                    var pay_a_delta = pay_a?.Amount.AsNominal(tt, discountFactors).Amount ?? 0;
+
+                    var pb = balance + pay_delta;
+
+                    var result = new Saving.Builder()
+                        .WithDayCountConvention(dayCountConvention)
+                        .WithDiscountFactors(discountFactors)
+                        .WithInterestRateConvention(interestConvention)
+                        .WithInflation(rate_infl.inflation)
+                        .WithRate(rate_infl.rate)
+                        .WithStartBalance(pb)
+                        .Build()
+                        .Calculate(tf, tt);
+                    var depositBalanceBefore = 0m;
+                    var depositPremium = 0m;
+                    var depositBalance = 0m;
+
+                    foreach (var depositEntry in deposits[tf])
+                    {
+                        var depositBuilder = depositEntry.Deposit.MakeBuilder()
+                            .WithDayCountConvention(dayCountConvention)
+                            .WithInflation(rate_infl.inflation)
+                            .WithRate(rate_infl.rate)
+                            .WithStartBoundary(PartialTerms.NoBrokenTerms)
+                            .WithEndBoundary(PartialTerms.NoBrokenTerms)
+                            .WithInterestRateConvention(interestConvention)
+                            .WithDiscountFactors(discountFactors);
+                        
+                        var startsWithDeposit = depositEntry.Interval.From == tf || interval.From.HasEvent(TimeEvent.DepositStart);
+                        if (startsWithDeposit)
+                            depositBuilder = depositBuilder.WithStartBoundary(PartialTerms.AllowBrokenTerm);
+
+                        var endsWithDeposit = depositEntry.Interval.To == tt || interval.From.HasEvent(TimeEvent.DepositEnd);
+
+                        if (endsWithDeposit)
+                            depositBuilder = depositBuilder.WithEndBoundary(PartialTerms.AllowBrokenTerm);
+
+                        var depositCalculator = depositBuilder.Build();
+
+
+                        if (depositCalculator.DateGenerator.IsTermDate(tf) || endsWithDeposit || startsWithDeposit)
+                        {
+                            var depResult = depositCalculator.CumulativeSum(tf, tf);
+                            depositBalanceBefore += depResult.NominalBalance;
+                            
+                            var depResultAt = depositCalculator.CumulativeSum(tf, tt);
+                            depositPremium += depResultAt.NominalPremium;
+                            depositBalance += depResultAt.NominalBalance;
+                        }
+                        
+
+                        
+                    }
+
+
+                    var interestRate = result.NominalBalance - pb + (depositBalance - depositPremium);
+                    var depositPaymentPartially = depositPremium;
+
+                    pb = pb + depositBalanceBefore;
+                    balance = result.NominalBalance + depositBalance + pay_a_delta;
+
+                    if (pay_b != null)
+                        yield return pay_b;
+
+                    if (interval.From.HasEvent(TimeEvent.Summary) || interval.From.HasEvent(TimeEvent.Start) ||
+                        interval.From.HasEvent(TimeEvent.End))
+                        yield return new Balance(interval.From, pb, TermType.Balance);
+
+                    yield return new DepositStatement(interval, depositPaymentPartially, TermType.Deposit);
+
+                    yield return new InterestRate(interval, interestRate, TermType.Interest);
+                    if (pay_a != null)
+                        yield return pay_a;
+                    if (interval.To.HasEvent(TimeEvent.Summary) || interval.To.HasEvent(TimeEvent.Start) ||
+                        interval.To.HasEvent(TimeEvent.End))
+                        yield return new Balance(interval.To, balance, TermType.Balance);
+
+                }
+            }
+
+
+        }
+
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using Elvezo.Core.Time.Dates.DateGenerator;
+using Elvezo.Core.Time.Dates.DayCount;
+
+namespace Elvezo.Core.MoneyMath
+{
+  public class CalculateMonthsBetween : IMonthBasedTimeCalculator
+  {
+    private readonly IDateGenerator _dateGenerator;
+    private readonly IDayCountConvention _convention;
+
+    public CalculateMonthsBetween(IDateGenerator dateGenerator,
+      IDayCountConvention convention)
+    {
+      _dateGenerator = dateGenerator;
+      _convention = convention;
+    }
+
+    public int Terms(DateTime from, DateTime to)
+    {
+      var c = 0;
+      if (to <= from) return c;
+      while (true)
+      {
+        var cc = _dateGenerator.NextTerm(from);
+        if (cc <= to)
+        {
+          c += 1;
+        }
+        else
+        {
+          return c;
+        }
+
+        from = cc;
+      }
+    }
+
+    public MonthDateCalculationOutput CalculateTerms(DateTime from, DateTime to)
+    {
+      var sfrom = from;
+      var sto = to;
+
+      var isTermfirst = _dateGenerator.IsTermDate(sfrom);
+      var isTermSecond = _dateGenerator.IsTermDate(sto);
+
+      if (isTermfirst & isTermSecond)
+      {
+        return new MonthDateCalculationOutput(0m, (decimal)_convention.PeriodsFromTo(sfrom, sto, _dateGenerator), 0m);
+      }
+
+      var previous = _dateGenerator.PreviousTerm(sto);
+
+      if (previous < sfrom)
+      {
+        return new MonthDateCalculationOutput(
+          (decimal)_convention.PeriodsFromTo(sfrom, sto, _dateGenerator), 0m, 0m);
+      }
+
+      var next = _dateGenerator.NextTerm(sfrom);
+
+      if (isTermfirst & !isTermSecond)
+      {
+        var head = 0m;
+        var tail = (decimal)_convention.PeriodsFromTo(previous, sto, _dateGenerator);
+        var whole = (decimal)_convention.PeriodsFromTo(sfrom, previous, _dateGenerator);
+        if (tail == 1m)
+        {
+          whole += 1m;
+          tail = 0m;
+        }
+
+        return new MonthDateCalculationOutput(head, whole, tail);
+      }
+      else if (isTermSecond ) 
+      {
+        var head = (decimal)_convention.PeriodsFromTo(sfrom, next, _dateGenerator);
+        var tail = 0m;
+        var whole = (decimal)_convention.PeriodsFromTo(next, sto, _dateGenerator);
+        if (head == 1m)
+        {
+          whole += 1m;
+          head = 0m;
+        }
+
+        return new MonthDateCalculationOutput(head, whole, tail);
+      }
+      else
+      {
+        var head = (decimal)_convention.PeriodsFromTo(sfrom, next, _dateGenerator);
+        var tail = (decimal)_convention.PeriodsFromTo(previous, sto, _dateGenerator);
+        var whole = (decimal)_convention.PeriodsFromTo(next, previous, _dateGenerator);
+
+        if (tail == 1m)
+        {
+          whole += 1;
+          tail = 0m;
+        }
+
+        if (head == 1m)
+        {
+          whole += 1;
+          head = 0m;
+        }
+
+        return new MonthDateCalculationOutput(head, whole, tail);
+      }
+    }
+  }
+}

@@ -1,0 +1,6 @@
+namespace Elvezo.Core.MoneyMath.Calculator
+{
+    public class CashflowCalculatorResult
+    {
+    }
+}

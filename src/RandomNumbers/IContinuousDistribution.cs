@@ -1,0 +1,7 @@
+namespace Elvezo.Core.RandomNumbers
+{
+    public interface IContinuousDistribution
+    {
+        double NextDouble();
+    }
+}

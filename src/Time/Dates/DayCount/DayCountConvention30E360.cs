@@ -1,0 +1,24 @@
+using System;
+using Elvezo.Core.Time.Dates.DateGenerator;
+
+namespace Elvezo.Core.Time.Dates.DayCount
+{
+    public class DayCountConvention30E360 : IDayCountConvention
+    {
+        public double DecimalFromTo(DateTime fromDate, DateTime untilDate, IDateGenerator dateGenerator)
+        {
+            if (untilDate <= fromDate)
+                return 0;
+
+            var difference = (360) * (untilDate.Year - fromDate.Year) +
+                             (30) * (untilDate.Month - fromDate.Month) + Math.Max(untilDate.Day - fromDate.Day, 0);
+
+            return difference;
+        }
+
+        public double PeriodsFromTo(DateTime fromDate, DateTime untilDate, IDateGenerator dateGenerator)
+        {
+            return DecimalFromTo(fromDate, untilDate, dateGenerator) * (int) dateGenerator.TermsPrYear;
+        }
+    }
+}

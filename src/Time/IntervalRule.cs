@@ -1,0 +1,9 @@
+namespace Elvezo.Core.Time;
+
+public enum IntervalRule
+{
+    ClosedClosed,
+    ClosedOpen,
+    OpenClosed,
+    OpenOpen
+}
