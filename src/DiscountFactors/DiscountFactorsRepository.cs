@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Elvezo.Core.InterestRates;
 using Elvezo.Core.MoneyMath;
-using Elvezo.Core.MoneyMath.BasicMoney.Currency;
 using Elvezo.Core.Time;
 using Elvezo.Core.Time.Dates;
 

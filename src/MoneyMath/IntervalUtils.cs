@@ -94,7 +94,7 @@ namespace Elvezo.Core.MoneyMath
       return Summary(from, to, DateGenerator.Ultimo(1));
     }
 
-    public static IEnumerable<TimePointInterval> Summary(DateTime from, DateTime to, IDateGenerator dateGenerator)
+    public static IEnumerable<TimePointInterval> Summary(this DateTime from, DateTime to, IDateGenerator dateGenerator)
     {
       var hadTerms = dateGenerator?.FromTo(from,to, false);
 

@@ -4,6 +4,7 @@ using Elvezo.Core.DiscountFactors;
 using Elvezo.Core.InterestRates;
 using Elvezo.Core.PaymentType;
 using Elvezo.Core.Time;
+using Elvezo.Core.Time.Dates;
 using Elvezo.Core.Time.Dates.DateGenerator;
 using Elvezo.Core.Time.Dates.DayCount;
 

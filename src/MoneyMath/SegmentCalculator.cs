@@ -293,7 +293,7 @@ namespace Elvezo.Core.MoneyMath
 
         private static Percent RealRate(Percent nr, Percent i)
         {
-            return Percent.FromFraction((1 + nr) / (1 + i) - 1);
+            return Percent.FromFraction((1m + nr) / (1m + i) - 1m);
         }
 
         public CachePaymentStatments Calculator { get; }

@@ -97,6 +97,15 @@ namespace Elvezo.Core.RootFinding
         // *************************************************************************************************
 
         public static RootFindingResult BrentsMethod(
+            Func<double, double> objective,
+            double lowerLimit,
+            double upperLimit,
+            double errorTol,
+            int iterationMax
+            )
+            => BrentsMethod(new RootFindingFunction(objective), lowerLimit, upperLimit, errorTol, iterationMax);
+
+        public static RootFindingResult BrentsMethod(
             IObjectiveFunction objective,
             double lowerLimit,
             double upperLimit,

@@ -38,7 +38,7 @@ namespace Elvezo.Core.Time
         public static DateTime Primo(this int month, int year)
             => new DateTime(year, month, 1);
 
-        public static string DateToString(DateTime date)
+        public static string DateToString(this DateTime date)
         {
             var middle = date.Second == 0 ? "P" : "-";
             middle = date.Second == 59 ? "U" : middle;

@@ -8,7 +8,6 @@ using Elvezo.Core.Time.Dates.DateGenerator;
 using Elvezo.Core.Time.Dates.DayCount;
 using Elvezo.Core.Time.Dates.Period;
 using Elvezo.Core.Time.Months;
-using Elvezo.Core.Time.Period;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -92,9 +92,9 @@ namespace Elvezo.Core.Time.Dates
                 toDateUsed = generator.NextTerm(to);
 
             var currentDate = from;
-            // When both agree, the start is moved one term ahead. The loop's own step then begins
-            // from that term, so that term is never yielded.
-            if (generator.FirstTerm(from) == generator.NextTerm(from))
+            // When the first-term rule skips the next term, the start is moved one term ahead. The
+            // loop's own step then begins from that term, so that term is never yielded.
+            if (generator.FirstTerm(from) != generator.NextTerm(from))
             {
                 currentDate = generator.NextTerm(currentDate);
             }
