@@ -79,23 +79,23 @@ namespace Elvezo.Core.DiscountFactors
             foreach (var f in DiscountFactorsCore.Calculate(_rateSeries, from, to, _interestRateToMonthly))
             {
                 var key = CustomKey(f.FromTime, f.ToTime);
-                // Only the primary key is checked here; an entry that already exists keeps its
-                // first value, and its variants are not added again.
+                // An entry that already exists, under its own key or as another factor's variant,
+                // keeps its first value; the variants of an existing primary key are not added again.
                 if (_factors.ContainsKey(key)) continue;
-                _factors.Add(key, f);
-                _factors.Add(CustomKey(f.FromTime.Flip(), f.ToTime), new DiscountFactor(f.Factor, f.FromTime.Flip(), f.ToTime));
-                _factors.Add(CustomKey(f.FromTime.Flip(), f.ToTime.Flip()), new DiscountFactor(f.Factor, f.FromTime.Flip(), f.ToTime.Flip()));
-                _factors.Add(CustomKey(f.FromTime, f.ToTime.Flip()), new DiscountFactor(f.Factor, f.FromTime, f.ToTime.Flip()));
+                _factors.TryAdd(key, f);
+                _factors.TryAdd(CustomKey(f.FromTime.Flip(), f.ToTime), new DiscountFactor(f.Factor, f.FromTime.Flip(), f.ToTime));
+                _factors.TryAdd(CustomKey(f.FromTime.Flip(), f.ToTime.Flip()), new DiscountFactor(f.Factor, f.FromTime.Flip(), f.ToTime.Flip()));
+                _factors.TryAdd(CustomKey(f.FromTime, f.ToTime.Flip()), new DiscountFactor(f.Factor, f.FromTime, f.ToTime.Flip()));
                 
                 // Reciprocals cover the reverse direction: 1.0583 from July 2020 to July 2021
                 // stores 0.9449 from July 2021 back to July 2020. A zero-length request is
                 // excluded, since reversing its single factor would produce the key just added.
                 if (from != to & from != to.Flip())
                 {
-                    _factors.Add(CustomKey(f.ToTime, f.FromTime), new DiscountFactor(1 / f.Factor, f.ToTime, f.FromTime));
-                    _factors.Add(CustomKey(f.ToTime.Flip(), f.FromTime), new DiscountFactor(1 / f.Factor, f.ToTime.Flip(), f.FromTime));
-                    _factors.Add(CustomKey(f.ToTime.Flip(), f.FromTime.Flip()), new DiscountFactor(1 / f.Factor, f.ToTime.Flip(), f.FromTime.Flip()));
-                    _factors.Add(CustomKey(f.ToTime, f.FromTime.Flip()), new DiscountFactor(1 / f.Factor, f.ToTime, f.FromTime.Flip()));
+                    _factors.TryAdd(CustomKey(f.ToTime, f.FromTime), new DiscountFactor(1 / f.Factor, f.ToTime, f.FromTime));
+                    _factors.TryAdd(CustomKey(f.ToTime.Flip(), f.FromTime), new DiscountFactor(1 / f.Factor, f.ToTime.Flip(), f.FromTime));
+                    _factors.TryAdd(CustomKey(f.ToTime.Flip(), f.FromTime.Flip()), new DiscountFactor(1 / f.Factor, f.ToTime.Flip(), f.FromTime.Flip()));
+                    _factors.TryAdd(CustomKey(f.ToTime, f.FromTime.Flip()), new DiscountFactor(1 / f.Factor, f.ToTime, f.FromTime.Flip()));
                 }
                 
             }

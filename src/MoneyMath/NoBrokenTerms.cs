@@ -16,7 +16,7 @@ namespace Elvezo.Core.MoneyMath
       PeriodAt paidAt)
     {
       var first = _internal.First(head, whole, tail, startIsTerm, endIsTerm, paidAt);
-      if (first == head)
+      if (first == head & head != 0)
       {
         if (paidAt == PeriodAt.Primo)
         {

@@ -62,7 +62,7 @@ namespace Elvezo.Core.PaymentType {
             => new Payment(p.Amount/d, p.AtTime);
 
         public static Payment operator /(decimal d, Payment p)
-            => new Payment(p.Amount/d, p.AtTime);
+            => new Payment(d/p.Amount, p.AtTime);
 
         public static Payment operator *(Payment p, decimal d)
             => d * p;

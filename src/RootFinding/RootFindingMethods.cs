@@ -127,12 +127,12 @@ namespace Elvezo.Core.RootFinding
             var functionValue = 0.0;
 
             // A product that is not negative means the limits do not bracket a sign change. No
-            // search runs, and the limit with the smaller signed function value is returned as
+            // search runs, and the limit with the smaller absolute function value is returned as
             // found, with zero iterations.
             if (functionValue0 * functionValue1 >= 0.0)
             {
                 // the initial condition may actually be perfect solution too
-                if (functionValue0 < functionValue1)
+                if (Math.Abs(functionValue0) < Math.Abs(functionValue1))
                     return new RootFindingResult(lowerLimitE, functionValue0, 0, SolutionStatus.NotCalculated, true);
                 else
                     return new RootFindingResult(upperLimitE, functionValue1, 0, SolutionStatus.FoundLessThanEpsilon, true);

@@ -39,9 +39,12 @@ namespace Elvezo.Core.MoneyMath.AccountStream
             INegativBalanceHandler negativBalance,
             IAccountStreamBuilder builder)
         {
-
-           
-           
+            GetBuilder = builder;
+            var single = singlePayments.Series.Select(x => (IPaymentStatement)new SinglePayment(
+                new TimePoint(x.AtTime, new[] { TimeEvent.SingleDeposit }), x.Payment, TermType.SinglePayment)).ToArray();
+            Calculator = new CachePaymentStatments(AccountStreamCalculator.Calculate(from, to, dayCountConvention,
+                (TermsPrYear)summaryDateGenerator.TermsPrYear, deposits, interestRates, inflation,
+                interestRateConvention, discounFactors, single));
         }
 
 

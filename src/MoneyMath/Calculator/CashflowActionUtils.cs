@@ -10,7 +10,7 @@ namespace Elvezo.Core.MoneyMath.Calculator
 
         public static TermSplit AtStart = (events, isFirst) => events.Contains(TermType.Start);
 
-        public static TermSplit AtEnd = (events, isFirst) => events.Contains(TermType.Start);
+        public static TermSplit AtEnd = (events, isFirst) => events.Contains(TermType.End);
 
         public static TermSplit FirstSummary = (events, isFirst) => isFirst && events.Contains(TermType.Summary);
 

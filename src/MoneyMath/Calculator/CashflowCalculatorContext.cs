@@ -251,8 +251,8 @@ namespace Elvezo.Core.MoneyMath.Calculator
                     uTime,
                     periodLength,
                     accruedPeriodLength,
-                    primoDiscountFactor,
-                    ultimoDiscountFactor,
+                    primoFactorToUse,
+                    ultimoFactorToUse,
                     pType,
                     uType,
                     growthPrimoFactor);

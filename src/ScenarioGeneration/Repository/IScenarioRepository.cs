@@ -21,6 +21,6 @@ namespace Elvezo.Core.ScenarioGeneration.Repository
         ReadOnlyCollection<IScenario> GetLast(ScenarioType type, int index = 1);
         IScenario GetLast(ScenarioType type);
 
-        string ToCsv(string id, string sep, bool skipHeader);
+        string ToCsv(string id, string sep, bool header);
     }
 }

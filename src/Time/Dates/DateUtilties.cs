@@ -161,9 +161,8 @@ namespace Elvezo.Core.Time.Dates
         public static DateTime EndOfDay(this DateTime date, int daysPlus = 0)
         {
             var type = OnDayConvention(date);
-            // An end-of-day input is returned unchanged, and daysPlus is ignored for it.
             if (type == DateOnDayConvention.EndOfDay)
-                return date;
+                return date.AddDays(daysPlus);
             if (type == DateOnDayConvention.BeginningOfDay)
                 return date.Date.AddDays(daysPlus).AddHours(23).AddMinutes(59).AddSeconds(59);
             throw new ArgumentException("DateTime must be either BeginningOfDay or EndOfDay");
@@ -180,7 +179,7 @@ namespace Elvezo.Core.Time.Dates
         {
             var type = OnDayConvention(date);
             if (type == DateOnDayConvention.BeginningOfDay)
-                return date;
+                return date.AddDays(daysPlus);
             if (type == DateOnDayConvention.EndOfDay)
                 return date.Date.AddDays(daysPlus);
             throw new ArgumentException("DateTime must be either BeginningOfDay or EndOfDay");

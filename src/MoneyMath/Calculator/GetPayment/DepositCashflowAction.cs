@@ -31,7 +31,7 @@ namespace Elvezo.Core.MoneyMath.Calculator.GetPayment
         };
 
         private DepositCashflowAction(Payment amount, PeriodAt type, DateTime start, DateTime stop, TermsPrYear tpa,
-            Payment originalAmount, IDepositBuilder builder)
+            IDateGenerator dateGenerator, Payment originalAmount, IDepositBuilder builder)
         {
             Amount = amount;
             TermsPrYear = tpa;
@@ -39,7 +39,7 @@ namespace Elvezo.Core.MoneyMath.Calculator.GetPayment
             Start = start;
             Stop = stop;
             Type = type;
-            DateGenerator = DateGeneratorFactory.GetGenerator(tpa);
+            DateGenerator = dateGenerator;
             MonthsPrTerm = new decimal(12) / (decimal)tpa;
             GetBuilder = builder;
         }
@@ -130,7 +130,7 @@ namespace Elvezo.Core.MoneyMath.Calculator.GetPayment
             var timePayment = Amount.AsNominal(toDate, discountFactors);
             timePayment = timePayment.NewAmount(rounding(timePayment.Amount));
 
-            return GetBuilder.WithOriginalAmount(Amount).Build();
+            return new DepositCashflowAction(timePayment, Type, Start, Stop, TermsPrYear, DateGenerator, Amount, GetBuilder);
         }
 
         public class Builder : IDepositBuilder
@@ -158,7 +158,11 @@ namespace Elvezo.Core.MoneyMath.Calculator.GetPayment
 
             public DepositCashflowAction Build()
             {
-                return new DepositCashflowAction(_amount, _paidAt, _from, _to, _tpa, _originalPayment, this);
+                // Terms fall in the month atMonth; atMonth 1 keeps the factory's generator.
+                var dateGenerator = _offset == 1
+                    ? DateGeneratorFactory.GetGenerator(_tpa)
+                    : new DateGenerator((int)_tpa, _offset - 1, 0, FirstTermRules.PassThrough).AddCache();
+                return new DepositCashflowAction(_amount, _paidAt, _from, _to, _tpa, dateGenerator, _originalPayment, this);
             }
 
             public IDepositBuilder WithFromTo(DateTime from, DateTime to)

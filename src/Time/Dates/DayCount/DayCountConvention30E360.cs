@@ -13,7 +13,7 @@ namespace Elvezo.Core.Time.Dates.DayCount
             var difference = (360) * (untilDate.Year - fromDate.Year) +
                              (30) * (untilDate.Month - fromDate.Month) + Math.Max(untilDate.Day - fromDate.Day, 0);
 
-            return difference;
+            return difference / 360.0;
         }
 
         public double PeriodsFromTo(DateTime fromDate, DateTime untilDate, IDateGenerator dateGenerator)
