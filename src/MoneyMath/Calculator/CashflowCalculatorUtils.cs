@@ -16,9 +16,7 @@ namespace Elvezo.Core.MoneyMath.Calculator
         {
             if (series == null) return null;
 
-            return new PercentTimeSeries(series.TimeSeries
-                .Select(x => SeriesElement.Create(x.Time, calculator.TransformToRatePrTerm(x.Value, termsPrYear)))
-                .Build());
+            return new PercentTimeSeries(series.TimeSeries.Transform(x => calculator.TransformToRatePrTerm(x, termsPrYear)));
         }
 
         /// <summary>
