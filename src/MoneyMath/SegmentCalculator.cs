@@ -165,9 +165,9 @@ namespace Elvezo.Core.MoneyMath
                 if (terms != 0 & !zeroHit)
                 {
                     var paymentNr = 0;
-                    foreach (var paymentEntry in payments[time])
+                    foreach (var paymentEntry in payments.Entries)
                     {
-                        if (paymentEntry.Deposit.Payment.IsZero())
+                        if (!paymentEntry.Interval.IsInInterval(time) || paymentEntry.Deposit.Payment.IsZero())
                         {
                             paymentNr++;
                             continue;

@@ -86,6 +86,23 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
+        public void SegmentCalculator_books_each_deposit_in_its_own_span_in_either_order()
+        {
+            var until = new Deposit(500m, 12, PeriodAt.Ultimo);
+            var from = new Deposit(3000m, 4, PeriodAt.Ultimo);
+            var builders = new[]
+            {
+                new SegmentCalculator.Builder(D(2020, 1, 1), D(2022, 1, 1)).WithDepositUntil(D(2020, 7, 1), until).WithDepositFrom(D(2021, 1, 1), from),
+                new SegmentCalculator.Builder(D(2020, 1, 1), D(2022, 1, 1)).WithDepositFrom(D(2021, 1, 1), from).WithDepositUntil(D(2020, 7, 1), until)
+            };
+            Assert.All(builders.Select(x => x.Build().Calculator), statements =>
+            {
+                Assert.Equal(new[] { 3000m, 12000m }, new[] { 2020, 2021 }.Select(year => Amount(statements, Ultimo(year), TermType.Deposit)));
+                Assert.Equal(new[] { 3000m, 15000m }, new[] { 2020, 2021 }.Select(year => Amount(statements, Ultimo(year), TermType.Balance)));
+            });
+        }
+
+        [Fact]
         public void J20_AccountStream_yearly_statement()
         {
             var stream = new AccountStream.Builder(D(2020, 1, 1), D(2023, 1, 1))
