@@ -119,6 +119,17 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
+        public void AccountStream_books_deposits_after_a_single_payment_off_a_term_date()
+        {
+            var statements = new AccountStream.Builder(D(2020, 1, 1), D(2021, 1, 1))
+                .WithDeposit(Monthly1000)
+                .WithSinglePayments(D(2020, 3, 15), 2500m)
+                .Build().Calculator;
+            Assert.Equal(12000m, statements.TakeAll().Where(x => x.Source == TermType.Deposit).Sum(x => x.Amount.Amount));
+            Assert.Equal(14500m, Amount(statements, Ultimo(2020), TermType.Balance));
+        }
+
+        [Fact]
         public void J22_statement_cache_lazy_and_eager()
         {
             var statements = new SegmentCalculator.Builder(D(2020, 1, 1), D(2021, 1, 1)).WithDeposit(Monthly1000).Build().Calculator;

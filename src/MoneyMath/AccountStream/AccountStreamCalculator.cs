@@ -119,15 +119,12 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                         var depositCalculator = depositBuilder.Build();
 
 
-                        if (depositCalculator.DateGenerator.IsTermDate(tf) || endsWithDeposit || startsWithDeposit)
-                        {
-                            var depResult = depositCalculator.CumulativeSum(tf, tf);
-                            depositBalanceBefore += depResult.NominalBalance;
-                            
-                            var depResultAt = depositCalculator.CumulativeSum(tf, tt);
-                            depositPremium += depResultAt.NominalPremium;
-                            depositBalance += depResultAt.NominalBalance;
-                        }
+                        var depResult = depositCalculator.CumulativeSum(tf, tf);
+                        depositBalanceBefore += depResult.NominalBalance;
+
+                        var depResultAt = depositCalculator.CumulativeSum(tf, tt);
+                        depositPremium += depResultAt.NominalPremium;
+                        depositBalance += depResultAt.NominalBalance;
                         
 
                         
