@@ -37,8 +37,7 @@ namespace Elvezo.Core.MoneyMath
 
                 while (_last == null|| _last.PaidAtTime.Time <= time)
                 {
-                    _paymentsEnumerator.MoveNext();
-                    var nextPaymentStatment = _paymentsEnumerator.Current;
+                    var nextPaymentStatment = _paymentsEnumerator.MoveNext() ? _paymentsEnumerator.Current : null;
                     if (nextPaymentStatment == null)
                     {
                         Done = true;
@@ -86,8 +85,7 @@ namespace Elvezo.Core.MoneyMath
             var nr = 0;
             while (nr <= numberOfElments)
             {
-                _paymentsEnumerator.MoveNext();
-                var nextPaymentStatment = _paymentsEnumerator.Current;
+                var nextPaymentStatment = _paymentsEnumerator.MoveNext() ? _paymentsEnumerator.Current : null;
                 if (nextPaymentStatment == null)
                 {
                     Done = true;
@@ -134,8 +132,7 @@ namespace Elvezo.Core.MoneyMath
         {
             while (_list.Count < i)
             {
-                _paymentsEnumerator.MoveNext();
-                var nextPayment = _paymentsEnumerator.Current;
+                var nextPayment = _paymentsEnumerator.MoveNext() ? _paymentsEnumerator.Current : null;
                 if (nextPayment == null)
                 {
                     Done = true;

@@ -150,6 +150,16 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
+        public void Statement_cache_over_an_array_ends_with_the_array()
+        {
+            var array = new SegmentCalculator.Builder(D(2020, 1, 1), D(2021, 1, 1)).WithDeposit(new Deposit(100m, 12, PeriodAt.Ultimo))
+                .Build().Calculator.TakeAll().ToArray();
+            Assert.Equal(9, array.ToCache().TakeAll().Count);
+            Assert.Equal(1200m, Amount(array.ToCache(), Ultimo(2020), TermType.Balance));
+            Assert.Equal(9, array.ToCache(false).AllSoFar.Count);
+        }
+
+        [Fact]
         public void MoneyMath_rejects_reversed_spans()
         {
             Assert.Throws<ArgumentException>(() => new SegmentCalculator.Builder(D(2021, 1, 1), D(2020, 1, 1)).Build().Calculator.TakeAll());
