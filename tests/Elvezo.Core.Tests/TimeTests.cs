@@ -194,6 +194,13 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
+        public void YearlyAtMonth_ultimo_wraps_December_to_the_year_end()
+        {
+            Assert.Equal("12U 2021", Frequency.YearlyAtMonth(12, PeriodAt.Ultimo).Next(new MonthTime(2021, 1)).ToString());
+            Assert.Equal("06U 2021", Frequency.YearlyAtMonth(6, PeriodAt.Ultimo).Next(new MonthTime(2021, 1)).ToString());
+        }
+
+        [Fact]
         public void J11_time_series()
         {
             var ts = new Series<int, decimal> { { 2020, 1m }, { 2022, 3m } }.Build();

@@ -29,7 +29,7 @@ namespace Elvezo.Core.Time.Months
 
         public static IMonthBaseTimeGenerator YearlyAtMonth(int atMonth, PeriodAt at = PeriodAt.Primo)
         {
-            if (at == PeriodAt.Ultimo) atMonth++;
+            if (at == PeriodAt.Ultimo) atMonth = atMonth % 12 + 1;
             return 
                 new GeneralMonthBasedTimeGenerator(1, at, atMonth).AddCache();
         }
