@@ -8,6 +8,6 @@ namespace Elvezo.Core.PaymentType
             => new Payment(Math.Round(amount, digits, midpoint));
 
         public static Payment Round(Payment payment, int digits = 2, MidpointRounding midpoint = MidpointRounding.AwayFromZero)
-            => new Payment(Math.Round(payment.Amount, digits, midpoint));
+            => payment.Round(digits, midpoint);
     }
 }

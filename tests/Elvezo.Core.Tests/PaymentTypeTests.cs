@@ -37,6 +37,13 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
+        public void MathPayment_Round_keeps_the_payments_time()
+        {
+            var june = new DateTime(2020, 6, 30);
+            Assert.Equal(new Payment(2.35m, june), MathPayment.Round(new Payment(2.345m, june)));
+        }
+
+        [Fact]
         public void Payments_at_different_times_do_not_add()
         {
             Assert.Throws<ArgumentException>(() => new Payment(1m, Jan) + new Payment(1m, Jan.AddDays(1)));
