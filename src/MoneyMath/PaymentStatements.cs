@@ -34,7 +34,7 @@ namespace Elvezo.Core.MoneyMath
 
         protected AbstractTermPeriod(TimePointInterval interval, Payment amount) : base(interval.To, amount)
         {
-            
+            Period = interval;
         }
         
         protected AbstractTermPeriod(TimePointInterval interval, Payment amount, TermType source) : base(interval.To, amount, source)

@@ -6,7 +6,7 @@ namespace Elvezo.Core.MoneyMath
 {
   public class PercentTimeSeries : Series<DateTime, Percent>
   {
-    public TimeSeries<DateTime, Percent> TimeSeries { get; private set; }
+    public TimeSeries<DateTime, Percent> TimeSeries => Build();
 
     public Percent this[DateTime t] => TimeSeries[t];
 
@@ -16,21 +16,18 @@ namespace Elvezo.Core.MoneyMath
 
     public PercentTimeSeries(TimeSeries<DateTime, Percent> ts)
     {
-      TimeSeries = ts;
       foreach (var element in ts) Add(element);
     }
 
     public PercentTimeSeries WithPercentFrom(DateTime date, Percent rate)
     {
       Add(date, rate);
-      TimeSeries = Build();
       return this;
     }
 
     public PercentTimeSeries WithPercent(Percent rate)
     {
       Add(DateTime.MinValue, rate);
-      TimeSeries = Build();
       return this;
     }
 

@@ -92,7 +92,7 @@ namespace Elvezo.Core.MoneyMath
             var principalPayments = _singlePayments ?? PaymentAmountSeries.NoPayments;
 
 
-            var principalAsDictionary = principalPayments.Series.ToDictionary(x => x.AtTime, x => x.Payment);
+            var principalAsDictionary = principalPayments.Series.ToLookup(x => x.AtTime, x => x.Payment);
 
             var allDates = _summaryDateGenerator.FromTo(_from, _to, false)
                 .ToTimeSegment(TimeEvent.Summary)
@@ -226,8 +226,8 @@ namespace Elvezo.Core.MoneyMath
                 if (events.Contains(TimeEvent.SingleDeposit))
                 {
                     decimal amountNominal = 0;
-                    if (principalAsDictionary.TryGetValue(time, out var amount))
-                        amountNominal = amount.AsNominal(time, discountFactorRepository).Amount;
+                    foreach (var amount in principalAsDictionary[time])
+                        amountNominal += amount.AsNominal(time, discountFactorRepository).Amount;
 
                     balance += amountNominal;
                     yield return new SinglePayment

@@ -83,7 +83,7 @@ namespace Elvezo.Core.PaymentType {
         }
 
         public static bool operator ==(Payment p1, Payment p2)
-            => !(p1 is null) && p1.Equals(p2);
+            => p1 is null ? p2 is null : p1.Equals(p2);
 
         public static bool operator !=(Payment p1, Payment p2)
             => !(p1 == p2);

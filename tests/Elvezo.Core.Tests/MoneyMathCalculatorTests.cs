@@ -65,6 +65,12 @@ namespace Elvezo.Core.Tests
 
             Assert.Equal(new[] { 100.00m, 99.06m, 98.13m }, payments.Select(x => x.Amount));
             Assert.All(payments, x => Assert.Equal(D(2021, 1, 1), x.AtTime));
+
+            // Without inflation the real rates are the nominal ones.
+            var noInflation = CashflowCalculatorGrowth.Calculate(new CashflowCalculatorContext.Builder()
+                .WithPrimo(Primo(100m)).WithInflationRates(Percent.Zero).WithOutputFormatPresentValue()
+                .Build(), D(2021, 1, 1), D(2021, 4, 1));
+            Assert.Equal(new[] { 100m, 100m, 100m }, noInflation.Select(x => x.PaymentPrimo.Amount));
         }
 
         [Fact]

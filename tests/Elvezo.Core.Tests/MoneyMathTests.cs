@@ -130,6 +130,37 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
+        public void AccountStream_books_each_deposit_within_its_own_span()
+        {
+            decimal Deposits(IAccountStreamBuilder builder) =>
+                builder.Build().Calculator.TakeAll().Where(x => x.Source == TermType.Deposit).Sum(x => x.Amount.Amount);
+            IAccountStreamBuilder Year() => new AccountStream.Builder(D(2020, 1, 1), D(2021, 1, 1)).WithDeposit(Monthly1000);
+            var half = new Deposit(500m, 12, PeriodAt.Ultimo);
+
+            // Until 15 July: six terms and 14/31 of July, and nothing after it; the other deposit pays all year.
+            Assert.Equal(15225.81m, Deposits(Year().WithDepositUntil(D(2020, 7, 15), half)), 2);
+            // From 15 March: 17/31 of March and nine terms; the other deposit keeps its whole March term.
+            Assert.Equal(16774.19m, Deposits(Year().WithDepositFrom(D(2020, 3, 15), half)), 2);
+        }
+
+        [Fact]
+        public void Single_payments_are_each_booked_once()
+        {
+            // 31 January ends one event interval and begins the next; two payments share 1 June.
+            var stream = new AccountStream.Builder(D(2020, 1, 1), D(2021, 1, 1))
+                .WithSinglePayments(D(2020, 1, 31), 5000m)
+                .WithSinglePayments(D(2020, 6, 1), 1000m).WithSinglePayments(D(2020, 6, 1), 500m)
+                .Build().Calculator;
+            Assert.Equal(3, stream.TakeAll().Count(x => x.Source == TermType.SinglePayment));
+            Assert.Equal(6500m, Amount(stream, Ultimo(2020), TermType.Balance));
+
+            var segment = new SegmentCalculator.Builder(D(2020, 1, 1), D(2021, 1, 1))
+                .WithSinglePayments(D(2020, 6, 1), 1000m).WithSinglePayments(D(2020, 6, 1), 500m)
+                .Build().Calculator;
+            Assert.Equal(1500m, Amount(segment, D(2020, 6, 1), TermType.SinglePayment));
+        }
+
+        [Fact]
         public void J22_statement_cache_lazy_and_eager()
         {
             var statements = new SegmentCalculator.Builder(D(2020, 1, 1), D(2021, 1, 1)).WithDeposit(Monthly1000).Build().Calculator;
@@ -143,6 +174,9 @@ namespace Elvezo.Core.Tests
             var eager = statements.TakeAll().ToCache(false);
             Assert.True(eager.Done);
             Assert.Equal(9, eager.AllSoFar.Count);
+
+            var period = statements.TakeAll().OfType<DepositStatement>().First().Period;
+            Assert.Same(period, new DepositStatement(period, 1m).Period);
 
             var table = statements.ToStringTable().Split('\n');
             Assert.Contains("Balance", table[0]);

@@ -19,6 +19,9 @@ namespace Elvezo.Core.Tests
             Assert.Equal(new Payment(200m, Jan), 2m * new Payment(100m, Jan));
             Assert.Equal(new Payment(25m, Jan), new Payment(100m, Jan) / 4m);
             Assert.Equal(5m, (10m / new Payment(2m)).Amount);
+            Payment none = null;
+            Assert.True(none == null);
+            Assert.False(none != null);
             Assert.Equal(1.01m, new Payment(1.005m).Round().Amount);
             Assert.Equal(1.01m, MathPayment.Round(1.005m).Amount);
             Assert.Equal(new Payment(10m, new DateTime(2020, 12, 31)), 10m.PaidAt(2020, false));

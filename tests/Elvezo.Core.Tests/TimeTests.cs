@@ -229,6 +229,7 @@ namespace Elvezo.Core.Tests
             var built = new PercentTimeSeries(new Series<DateTime, Percent> { { DateTime.MinValue, Percent.FromPercent(1) } }.Build())
                 .WithPercentFrom(D(2021, 1, 1), Percent.FromPercent(2));
             Assert.Equal(2, built.TimeSeries.Length);
+            Assert.Equal(Percent.FromPercent(3), new PercentTimeSeries { { D(2021, 1, 1), Percent.FromPercent(3) } }[D(2021, 6, 1)]);
 
             Assert.True(new Interval<int>(1, 5, IntervalRule.ClosedOpen).IsInInterval(1));
             Assert.False(new Interval<int>(1, 5, IntervalRule.ClosedOpen).IsInInterval(5));

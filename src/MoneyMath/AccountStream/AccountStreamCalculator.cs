@@ -49,7 +49,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                 .Concat(SegmentUtil.ToTimeSegment(deposits.Entries.Select(x => x.Interval.To >= t ? t : x.Interval.To), TimeEvent.DepositEnd))
                 .Where(x => x.Time >= f && x.Time <= t).ToList();
 
-            var ss = singleDeposit.ToDictionary(x => x.PaidAtTime.Time, x => x);
+            var ss = singleDeposit.GroupBy(x => x.PaidAtTime.Time).ToDictionary(x => x.Key, x => x.ToArray());
 
             decimal balance = 0;
 
@@ -73,13 +73,14 @@ namespace Elvezo.Core.MoneyMath.AccountStream
 
                     var rate_infl = rateInflationSeries[tf];
 
-                    var pay_b = ss.TryGetValue(tf, out var payment) ? payment : null;
+                    // Each single payment is taken once, also where one interval ends where the next begins.
+                    var pay_b = ss.Remove(tf, out var payment) ? payment : null;
 
-                    var pay_delta = pay_b?.Amount.AsNominal(tf, discountFactors).Amount ?? 0;
+                    var pay_delta = pay_b?.Sum(x => x.Amount.AsNominal(tf, discountFactors).Amount) ?? 0;
 
-                    var pay_a = ss.TryGetValue(tt, out var payment_t) ? payment_t : null;
+                    var pay_a = ss.Remove(tt, out var payment_t) ? payment_t : null;
 
-                    var pay_a_delta = pay_a?.Amount.AsNominal(tt, discountFactors).Amount ?? 0;
+                    var pay_a_delta = pay_a?.Sum(x => x.Amount.AsNominal(tt, discountFactors).Amount) ?? 0;
 
                     var pb = balance + pay_delta;
 
@@ -96,7 +97,8 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                     var depositPremium = 0m;
                     var depositBalance = 0m;
 
-                    foreach (var depositEntry in deposits[tf])
+                    // A deposit that ended where this interval begins pays nothing in it.
+                    foreach (var depositEntry in deposits[tf].Where(x => x.Interval.To != tf))
                     {
                         var depositBuilder = depositEntry.Deposit.MakeBuilder()
                             .WithDayCountConvention(dayCountConvention)
@@ -107,11 +109,13 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                             .WithInterestRateConvention(interestConvention)
                             .WithDiscountFactors(discountFactors);
                         
-                        var startsWithDeposit = depositEntry.Interval.From == tf || interval.From.HasEvent(TimeEvent.DepositStart);
+                        // The boundaries are this deposit's own start and end, held within f and t as the points are.
+                        var startsWithDeposit = (depositEntry.Interval.From <= f ? f : depositEntry.Interval.From) == tf;
                         if (startsWithDeposit)
                             depositBuilder = depositBuilder.WithStartBoundary(PartialTerms.AllowBrokenTerm);
 
-                        var endsWithDeposit = depositEntry.Interval.To == tt || interval.From.HasEvent(TimeEvent.DepositEnd);
+                        var depositEnd = depositEntry.Interval.To >= t ? t : depositEntry.Interval.To;
+                        var endsWithDeposit = depositEnd == tt || depositEnd == tt.AddSeconds(1);
 
                         if (endsWithDeposit)
                             depositBuilder = depositBuilder.WithEndBoundary(PartialTerms.AllowBrokenTerm);
@@ -138,7 +142,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                     balance = result.NominalBalance + depositBalance + pay_a_delta;
 
                     if (pay_b != null)
-                        yield return pay_b;
+                        foreach (var single in pay_b) yield return single;
 
                     if (interval.From.HasEvent(TimeEvent.Summary) || interval.From.HasEvent(TimeEvent.Start) ||
                         interval.From.HasEvent(TimeEvent.End))
@@ -148,7 +152,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
 
                     yield return new InterestRate(interval, interestRate, TermType.Interest);
                     if (pay_a != null)
-                        yield return pay_a;
+                        foreach (var single in pay_a) yield return single;
                     if (interval.To.HasEvent(TimeEvent.Summary) || interval.To.HasEvent(TimeEvent.Start) ||
                         interval.To.HasEvent(TimeEvent.End))
                         yield return new Balance(interval.To, balance, TermType.Balance);

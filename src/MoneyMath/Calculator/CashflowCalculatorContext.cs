@@ -147,7 +147,8 @@ namespace Elvezo.Core.MoneyMath.Calculator
                         BackUltimo = true; 
                     }
 
-                    PrTermRatesToUse = PrTermRealRates;
+                    // A constant zero inflation has no real rates of its own: they are the nominal ones.
+                    PrTermRatesToUse = PrTermRealRates ?? PrTermNominalRates;
                 }
 
                 CalculateDiscountFactors = useRealRates && useRealRates || useRealRatesUltimo || BackPrimo || BackUltimo;
