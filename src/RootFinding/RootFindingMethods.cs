@@ -66,16 +66,16 @@ namespace Elvezo.Core.RootFinding
                 // value. The flat test also stops the next slope from dividing by almost zero.
                 if (Math.Abs(functionValue1 - functionValue0) < epsilon) status = SolutionStatus.HorizontalTangent;
 
-                // if we found a solution, mark it and break
+                // if we found a solution, mark it and break; a flat secant stops without one
                 if (status != SolutionStatus.NotCalculated)
                 {
-                    solutionFound = true;
+                    solutionFound = status != SolutionStatus.HorizontalTangent;
                     break;
                 }
             }
 
             // determine if we ended because the iteration limit was reached
-            if (nrIterations == maxNrIterations)
+            if (status == SolutionStatus.NotCalculated && nrIterations == maxNrIterations)
                 status = SolutionStatus.MaxIterations;
 
             return new RootFindingResult(x1, functionValue1, nrIterations, status, solutionFound);
@@ -133,7 +133,7 @@ namespace Elvezo.Core.RootFinding
             {
                 // the initial condition may actually be perfect solution too
                 if (Math.Abs(functionValue0) < Math.Abs(functionValue1))
-                    return new RootFindingResult(lowerLimitE, functionValue0, 0, SolutionStatus.NotCalculated, true);
+                    return new RootFindingResult(lowerLimitE, functionValue0, 0, SolutionStatus.FoundLessThanEpsilon, true);
                 else
                     return new RootFindingResult(upperLimitE, functionValue1, 0, SolutionStatus.FoundLessThanEpsilon, true);
             }

@@ -41,7 +41,7 @@ namespace Elvezo.Core.Time
 		
 		private static bool GreaterThan(T a, T b)
 		{
-			return (a.CompareTo(b) == 1);
+			return (a.CompareTo(b) > 0);
 		}
 
 		private static bool GreaterThanOrEqual(T a, T b)
@@ -61,7 +61,7 @@ namespace Elvezo.Core.Time
 
 		private static bool LessThan(T a, T b)
 		{
-			return (a.CompareTo(b) == -1);
+			return (a.CompareTo(b) < 0);
 		}
 
 		public override bool Equals(object obj)

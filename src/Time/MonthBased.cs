@@ -34,7 +34,7 @@ namespace Elvezo.Core.Time
         
         public static T Max<T>(T left, T right) where T : IComparable<T>
         {
-            switch (left.CompareTo(right))
+            switch (Math.Sign(left.CompareTo(right)))
             {
                 case -1: return right;
                 case 1: return left;
@@ -44,7 +44,7 @@ namespace Elvezo.Core.Time
         
         public static T Min<T>(T left, T right) where T : IComparable<T> 
         {
-            switch (left.CompareTo(right))
+            switch (Math.Sign(left.CompareTo(right)))
             {
                 case -1: return left;
                 case 1: return right;

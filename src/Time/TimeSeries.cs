@@ -64,7 +64,7 @@ namespace Elvezo.Core.Time
         {
             get
             {
-                if (Comparer<T>.Default.Compare(from, to) == 1) 
+                if (Comparer<T>.Default.Compare(from, to) > 0) 
                 {
                     var tmp = this[to, from];
                     var ts = tmp.Ts;
@@ -245,7 +245,8 @@ namespace Elvezo.Core.Time
         private int CalculateHashCode()
         {
             var hash = 0;
-            foreach (var item in this)
+            // Series that Equals finds equal as step functions hold the same values, so only those are hashed.
+            foreach (var item in Ys.Distinct())
                 hash = hash^item.GetHashCode();
             return hash;
         }
@@ -273,7 +274,7 @@ namespace Elvezo.Core.Time
         
         public bool Equals(TimeSeries<T,TK> other)
         {
-            if (other == null)
+            if (other == null || other.IsEmpty() != IsEmpty())
             {
                 return false;
             }

@@ -32,10 +32,17 @@ namespace Elvezo.Core.Tests
             var flat = RootFindingMethods.SecantMethod(1, 2, constant, 100, 1e-12, 1e-12);
             Assert.False(flat.SolutionFound);
             Assert.Equal(SolutionStatus.HorizontalSecant, flat.Status);
+            // The secant flattens out along exp(-x) + 1, far from any root.
+            Func<double, double> noRoot = x => Math.Exp(-x) + 1;
+            var flattened = RootFindingMethods.SecantMethod(0, 1, noRoot, 100, 1e-6, 1e-12);
+            Assert.Equal(SolutionStatus.HorizontalTangent, flattened.Status);
+            Assert.False(flattened.SolutionFound);
 
             // An exact root at a limit that brackets no sign change is the limit returned.
             Assert.Equal(2.0, RootFindingMethods.BrentsMethod(x => x - 2, 0, 2, 1e-9, 100).Solution);
-            Assert.Equal(0.0, RootFindingMethods.BrentsMethod(x => x, 0, 2, 1e-9, 100).Solution);
+            var atLower = RootFindingMethods.BrentsMethod(x => x, 0, 2, 1e-9, 100);
+            Assert.Equal(0.0, atLower.Solution);
+            Assert.Equal(SolutionStatus.FoundLessThanEpsilon, atLower.Status);
 
             var exhausted = RootFindingMethods.BrentsMethod(x => x * x - 2, 1, 2, 1e-15, 2);
             Assert.False(exhausted.SolutionFound);

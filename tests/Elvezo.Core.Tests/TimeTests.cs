@@ -71,6 +71,7 @@ namespace Elvezo.Core.Tests
             Assert.Equal(D(2021, 1, 1), 1.YearsBefore().Dates(D(2020, 1, 15), false, Monthly).Last());
             Assert.Equal(D(2021, 2, 1), 1.YearsAfter().Dates(D(2020, 1, 15), false, Monthly).Last());
             Assert.Equal(new[] { D(2020, 1, 15), D(2020, 2, 1), D(2020, 3, 1) }, 2.Periods().Dates(D(2020, 1, 15), false, Monthly));
+            Assert.Equal(new[] { D(2020, 1, 15), D(2020, 2, 1) }, 1.Periods().Dates(D(2020, 1, 15), false, Monthly));
             Assert.Equal(new[] { D(2019, 12, 1), D(2020, 1, 1), D(2020, 1, 15) }, (-2).Periods().Dates(D(2020, 1, 15), false, Monthly));
             Assert.Equal(new[] { D(2020, 1, 15), D(2020, 2, 1), D(2020, 3, 1), D(2020, 3, 10) },
                 D(2020, 3, 10).EndDate().Dates(D(2020, 1, 15), false, Monthly));
@@ -141,6 +142,7 @@ namespace Elvezo.Core.Tests
 
             Assert.Equal(1.0, DayCountConvention.E30360.DecimalFromTo(D(2020, 1, 1), D(2021, 1, 1), Monthly));
             Assert.Equal(12.0, DayCountConvention.E30360.PeriodsFromTo(D(2020, 1, 1), D(2021, 1, 1), Monthly));
+            Assert.Equal(20 / 360.0, DayCountConvention.E30360.DecimalFromTo(D(2020, 1, 20), D(2020, 2, 10), Monthly), 12);
             Assert.Equal(12.2, DayCountConvention.Actual360.PeriodsFromTo(D(2020, 1, 1), D(2021, 1, 1), Monthly), 12);
         }
 
@@ -151,6 +153,9 @@ namespace Elvezo.Core.Tests
             Assert.Equal("01P 2021", (march + 10).ToString());
             Assert.Equal(10, (march + 10) - march);
             Assert.True(march < march + 1);
+            MonthTime none = null;
+            Assert.True(none == null);
+            Assert.True(march != null);
 
             var februaryUltimo = march.AsUltimo();
             Assert.Equal("02U 2020", februaryUltimo.ToString());
@@ -222,6 +227,7 @@ namespace Elvezo.Core.Tests
             Assert.Equal(new[] { 1m, 0m, 4m }, new Series<int, decimal> { { 2020, 1m }, { 2023, 4m } }.Build().FillGapsWith(0m).Ys);
             Assert.Equal(new[] { 1m, 1m, 0m }, ts.ToArray(2020, 3, true));
             Assert.True(ts == ts.Clone());
+            Assert.False(ts.Equals(new Series<int, decimal>().Build()));
 
             var rates = new PercentTimeSeries().WithPercent(Percent.FromPercent(1)).WithPercentFrom(D(2021, 1, 1), Percent.FromPercent(2));
             Assert.Equal(Percent.FromPercent(2), rates[D(2021, 6, 1)]);

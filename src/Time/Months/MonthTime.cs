@@ -81,7 +81,7 @@ namespace Elvezo.Core.Time.Months
         }
 
         public static Boolean operator ==(MonthTime left, IMonthBasedTime right) =>
-            !ReferenceEquals(left,null) && !ReferenceEquals(right,null) && left.CompareTo(right) == 0;
+            ReferenceEquals(left,null) ? ReferenceEquals(right,null) : !ReferenceEquals(right,null) && left.CompareTo(right) == 0;
 
 
 
@@ -92,10 +92,10 @@ namespace Elvezo.Core.Time.Months
         public static bool operator !=(MonthTime left, IMonthBasedTime right) => !(left == right);
 
         public static bool operator ==(MonthTime left, MonthTime right)
-            => !ReferenceEquals(left, null) && !ReferenceEquals(right, null) && left.CompareTo(right) == 0;
+            => ReferenceEquals(left, null) ? ReferenceEquals(right, null) : !ReferenceEquals(right, null) && left.CompareTo(right) == 0;
 
         public static bool operator !=(MonthTime left, MonthTime right)
-            => !ReferenceEquals(left, null) && !ReferenceEquals(right, null) && left.CompareTo(right) != 0;
+            => !(left == right);
 
         public static bool operator >(MonthTime left, MonthTime right)
         {

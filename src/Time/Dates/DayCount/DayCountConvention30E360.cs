@@ -11,7 +11,7 @@ namespace Elvezo.Core.Time.Dates.DayCount
                 return 0;
 
             var difference = (360) * (untilDate.Year - fromDate.Year) +
-                             (30) * (untilDate.Month - fromDate.Month) + Math.Max(untilDate.Day - fromDate.Day, 0);
+                             (30) * (untilDate.Month - fromDate.Month) + Math.Min(untilDate.Day, 30) - Math.Min(fromDate.Day, 30);
 
             return difference / 360.0;
         }

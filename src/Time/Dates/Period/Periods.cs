@@ -19,7 +19,7 @@ namespace Elvezo.Core.Time.Dates.Period
         {
             var first = useFirstRule ? generator.FirstTerm(fromDate) : generator.NextTerm(fromDate);
             if (_periods == 1)
-                return new List<DateTime>() {first};
+                return new List<DateTime>() {fromDate, first};
 
             if (_periods >= 2)
             {
