@@ -34,12 +34,7 @@ namespace Elvezo.Core.DiscountFactors
         /// single-argument overload does the same and uses the compounding convention.
         /// </summary>
         public DiscountFactorsRepository(PercentTimeSeries rateSeries, IInterestRateConvention interestRateToMonthly) : this(
-            TimeSeriesExtensions.Build(rateSeries.TimeSeries.Select<SeriesElement<DateTime, BasicTypes.Percent>, SeriesElement<DateTime, decimal>>(x =>
-            {
-                var time = x.Time;
-                var value = x.Value;
-                return (SeriesElement<DateTime, decimal>) SeriesElement.Create(time, value.ToFraction);
-            })), interestRateToMonthly)
+            TimeSeriesExtensions.Build(rateSeries.TimeSeries.Select(x => SeriesElement.Create(x.Time, x.Value.ToFraction))), interestRateToMonthly)
         {
         }
 

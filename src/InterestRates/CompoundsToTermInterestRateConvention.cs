@@ -15,7 +15,7 @@ namespace Elvezo.Core.InterestRates
             // Computes (1 + r)^(m / 12) - 1. For example, 12 percent yearly over 1 month gives
             // about 0.9489 percent, and 12 months returns r itself. Rates below -1 give NaN, and
             // casting NaN to decimal throws OverflowException.
-            return (double)(Math.Pow(1 + (double)yearlyRate, monthsInTerm / 12.0) - 1.0 );
+            return Math.Pow(1 + (double)yearlyRate, monthsInTerm / 12.0) - 1.0;
         }
 
         public decimal TransformYearlyRateToTermRateDecimal(decimal yearlyRate, int monthsInTerm = 1)

@@ -38,32 +38,29 @@ namespace Elvezo.Core.MoneyMath
 
     public MonthDateCalculationOutput CalculateTerms(DateTime from, DateTime to)
     {
-      var sfrom = from;
-      var sto = to;
-
-      var isTermfirst = _dateGenerator.IsTermDate(sfrom);
-      var isTermSecond = _dateGenerator.IsTermDate(sto);
+      var isTermfirst = _dateGenerator.IsTermDate(from);
+      var isTermSecond = _dateGenerator.IsTermDate(to);
 
       if (isTermfirst & isTermSecond)
       {
-        return new MonthDateCalculationOutput(0m, (decimal)_convention.PeriodsFromTo(sfrom, sto, _dateGenerator), 0m);
+        return new MonthDateCalculationOutput(0m, (decimal)_convention.PeriodsFromTo(from, to, _dateGenerator), 0m);
       }
 
-      var previous = _dateGenerator.PreviousTerm(sto);
+      var previous = _dateGenerator.PreviousTerm(to);
 
-      if (previous < sfrom)
+      if (previous < from)
       {
         return new MonthDateCalculationOutput(
-          (decimal)_convention.PeriodsFromTo(sfrom, sto, _dateGenerator), 0m, 0m);
+          (decimal)_convention.PeriodsFromTo(from, to, _dateGenerator), 0m, 0m);
       }
 
-      var next = _dateGenerator.NextTerm(sfrom);
+      var next = _dateGenerator.NextTerm(from);
 
       if (isTermfirst & !isTermSecond)
       {
         var head = 0m;
-        var tail = (decimal)_convention.PeriodsFromTo(previous, sto, _dateGenerator);
-        var whole = (decimal)_convention.PeriodsFromTo(sfrom, previous, _dateGenerator);
+        var tail = (decimal)_convention.PeriodsFromTo(previous, to, _dateGenerator);
+        var whole = (decimal)_convention.PeriodsFromTo(from, previous, _dateGenerator);
         if (tail == 1m)
         {
           whole += 1m;
@@ -74,9 +71,9 @@ namespace Elvezo.Core.MoneyMath
       }
       else if (isTermSecond ) 
       {
-        var head = (decimal)_convention.PeriodsFromTo(sfrom, next, _dateGenerator);
+        var head = (decimal)_convention.PeriodsFromTo(from, next, _dateGenerator);
         var tail = 0m;
-        var whole = (decimal)_convention.PeriodsFromTo(next, sto, _dateGenerator);
+        var whole = (decimal)_convention.PeriodsFromTo(next, to, _dateGenerator);
         if (head == 1m)
         {
           whole += 1m;
@@ -87,8 +84,8 @@ namespace Elvezo.Core.MoneyMath
       }
       else
       {
-        var head = (decimal)_convention.PeriodsFromTo(sfrom, next, _dateGenerator);
-        var tail = (decimal)_convention.PeriodsFromTo(previous, sto, _dateGenerator);
+        var head = (decimal)_convention.PeriodsFromTo(from, next, _dateGenerator);
+        var tail = (decimal)_convention.PeriodsFromTo(previous, to, _dateGenerator);
         var whole = (decimal)_convention.PeriodsFromTo(next, previous, _dateGenerator);
 
         if (tail == 1m)

@@ -83,7 +83,7 @@ namespace Elvezo.Core.MoneyMath
         _rate = Percent.Zero;
         _inflation = Percent.Zero;
         _interestRateConvention = new CompoundsToTermInterestRateConvention();
-        _payment = (Payment) decimal.Zero;
+        _payment = decimal.Zero;
         _factors = default;
         _termsPrYear = TermsPrYear.One;
       }

@@ -500,7 +500,7 @@ namespace Elvezo.Core.MoneyMath
 
             public ISegmentCalculatorBuilder WithDeposits(Deposit deposit)
             {
-                _deposits = (DepositTimeSeries) deposit;
+                _deposits = deposit;
                 return this;
             }
 

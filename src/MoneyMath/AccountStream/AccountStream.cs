@@ -292,11 +292,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                     if (_inflation.Count != 0)
                     {
                         _discounFactors = new DiscountFactorsRepository(inflationSeries.TimeSeries.Select(x =>
-                        {
-                            var time = x.Time;
-                            var percent = x.Value;
-                            return SeriesElement.Create(time, percent.ToFraction);
-                        }).Build(), InterestRateConventions.CompoundsToAnnual);
+                            SeriesElement.Create(x.Time, x.Value.ToFraction)).Build(), InterestRateConventions.CompoundsToAnnual);
                     }
                     else
                     {

@@ -151,7 +151,7 @@ namespace Elvezo.Core.MoneyMath.Calculator
                     PrTermRatesToUse = PrTermRealRates ?? PrTermNominalRates;
                 }
 
-                CalculateDiscountFactors = useRealRates && useRealRates || useRealRatesUltimo || BackPrimo || BackUltimo;
+                CalculateDiscountFactors = useRealRates || useRealRatesUltimo || BackPrimo || BackUltimo;
             }
         }
 

@@ -23,7 +23,7 @@ namespace Elvezo.Core.MoneyMath.Calculator
         {
             Payment = payment;
             _isNominal = !payment.AtTime.HasValue;
-            _nominalPayment = new DepositCashflowAction.Builder((Payment)payment.Amount, PeriodAt.Ultimo).Build();
+            _nominalPayment = new DepositCashflowAction.Builder(payment.Amount, PeriodAt.Ultimo).Build();
             OriginalValue = originalValue;
         }
 

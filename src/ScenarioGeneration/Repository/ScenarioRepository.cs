@@ -115,7 +115,7 @@ namespace Elvezo.Core.ScenarioGeneration.Repository
         /// order.
         /// </summary>
         public ReadOnlyCollection<IScenario> AllScenarios
-            => new ReadOnlyCollection<IScenario>(_scenarios.SelectMany(x => x.Value).ToList<IScenario>());
+            => new ReadOnlyCollection<IScenario>(_scenarios.SelectMany(x => x.Value).ToList());
 
         /// <summary>
         /// Writes one row per scenario as id, date, rate and enum name, repeating the given id on

@@ -7,7 +7,7 @@ namespace Elvezo.Core.Time.Dates
     {
         public static FirstTermRule NDaysBefore(int n)
         {
-            FirstTermRule rule = (startDate, dateGenerator) =>
+            return (startDate, dateGenerator) =>
             {
                 var firstDate = dateGenerator.NextTerm(startDate);
                 while (true)
@@ -18,39 +18,32 @@ namespace Elvezo.Core.Time.Dates
                     firstDate = dateGenerator.NextTerm(firstDate);
                 }
             };
-
-            return (DateTime startDate, IDateGenerator dateGenerator) => rule(startDate,dateGenerator);
         }
 
         public static FirstTermRule BondPaymentPeriod(int numberOfMonths)
         {
-            FirstTermRule rule = (startDate, dateGenerator) =>
+            return (startDate, dateGenerator) =>
             {
                 var afterPeriod = startDate.AddMonths(numberOfMonths);
                 return PassThrough(afterPeriod,dateGenerator);
             };
-
-            return (DateTime startDate, IDateGenerator dateGenerator) => rule(startDate, dateGenerator);
         }
 
         public static FirstTermRule BondPaymentToDate(DateTime atTime)
         {
-            FirstTermRule rule = (startDate, dateGenerator) =>
+            return (startDate, dateGenerator) =>
             {
                 if (!dateGenerator.IsTermDate(atTime))
                     throw new ArgumentException("Input date is not a term in the given dateGenerator.");
                 
                 return atTime;
             };
-
-            return (DateTime startDate, IDateGenerator dateGenerator) => rule(startDate, dateGenerator);
         }
 
 
         public static FirstTermRule NonCallable(DateTime maturity)
         {
-            FirstTermRule rule = (startDate, dateGenerator) => maturity;
-            return (DateTime startDate, IDateGenerator dateGenerator) => rule(startDate, dateGenerator);
+            return (startDate, dateGenerator) => maturity;
         }
         
         public static FirstTermRule OneMonthBefore = (startDate, dateGenerator) =>

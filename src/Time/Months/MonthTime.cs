@@ -49,7 +49,7 @@ namespace Elvezo.Core.Time.Months
                 totalMonths--;
             }
             As = convention;
-            TotalMonths = totalMonths + ((int)convention ==(int)PeriodAt.Primo  ? 0 : 1);
+            TotalMonths = totalMonths + (convention == PeriodAt.Primo ? 0 : 1);
             MonthOfYear = MonthBased.Mod(totalMonths - 1, 12) + 1;
             YearValue = (totalMonths - MonthOfYear) / 12;
 

@@ -40,7 +40,7 @@ namespace Elvezo.Core.MoneyMath.Calculator.GetPayment
             Stop = stop;
             Type = type;
             DateGenerator = dateGenerator;
-            MonthsPrTerm = new decimal(12) / (decimal)tpa;
+            MonthsPrTerm = 12m / (decimal)tpa;
             GetBuilder = builder;
         }
 

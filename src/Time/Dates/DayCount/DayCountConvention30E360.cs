@@ -18,7 +18,7 @@ namespace Elvezo.Core.Time.Dates.DayCount
 
         public double PeriodsFromTo(DateTime fromDate, DateTime untilDate, IDateGenerator dateGenerator)
         {
-            return DecimalFromTo(fromDate, untilDate, dateGenerator) * (int) dateGenerator.TermsPrYear;
+            return DecimalFromTo(fromDate, untilDate, dateGenerator) * dateGenerator.TermsPrYear;
         }
     }
 }

@@ -10,13 +10,12 @@ namespace Elvezo.Core.Time.Dates.DayCount
             if (untilDate <= fromDate)
                 return 0;
 
-            var dc = (untilDate - fromDate).Days / 360.0;
-             return dc;
+            return (untilDate - fromDate).Days / 360.0;
         }
 
         public double PeriodsFromTo(DateTime fromDate, DateTime untilDate, IDateGenerator dateGenerator)
         {
-            return DecimalFromTo(fromDate, untilDate, dateGenerator) * (int)dateGenerator.TermsPrYear;
+            return DecimalFromTo(fromDate, untilDate, dateGenerator) * dateGenerator.TermsPrYear;
         }
     }
 }
