@@ -43,28 +43,28 @@ namespace Elvezo.Core.DiscountFactors
         {
             if (end.CompareTo(start) < 0) throw new ArgumentException("end < start, must be start <= end for this function.", nameof(end));
             var startDone = false;
-            var conv = rateSeries.Ys[0];
+            var rate = rateSeries.Ys[0];
             foreach (var xy in rateSeries)
             {
                 // When the first change point after start appears, start is emitted with a zero
                 // placeholder, since no interval ends there. The same element is then handled by
                 // the lines below in the same iteration.
                 if (!startDone && xy.Time > start) { yield return SeriesElement.Create(start, 0.0m); startDone = true; }
-                // Change points at or before start only update conv. The rate in force at start is
+                // Change points at or before start only update the rate. The rate in force at start is
                 // therefore that of the last such point, or the first series value if start comes
                 // before the whole series.
-                if (!startDone) { conv = xy.Value; continue; }
+                if (!startDone) { rate = xy.Value; continue; }
 
                 // A change point at or past end closes the span at end with the current rate and
                 // stops, so points beyond end are never read.
-                if (xy.Time >= end) { yield return SeriesElement.Create(end, conv); yield break; }
-                yield return SeriesElement.Create(xy.Time, conv);
-                conv = xy.Value;
+                if (xy.Time >= end) { yield return SeriesElement.Create(end, rate); yield break; }
+                yield return SeriesElement.Create(xy.Time, rate);
+                rate = xy.Value;
             }
             // Reached when every change point lay at or before start, so the whole span uses the
             // last rate.
             if (!startDone) yield return SeriesElement.Create(start, 0.0M);
-            yield return SeriesElement.Create(end, conv);
+            yield return SeriesElement.Create(end, rate);
         }
 
         private static IEnumerable<DiscountFactor> Backward(TimeSeries<DateTime, decimal> rateSeries, DateTime start, DateTime end, IInterestRateConvention interestRateToMonthly)
@@ -111,15 +111,15 @@ namespace Elvezo.Core.DiscountFactors
             for (var i = 0; i < series.Length - 1; i++)
             {
                 var cur = series[i].Time;
-                var nex = series[i + 1].Time;
-                // The interval from cur to nex uses the rate tagged on nex, which is the rate in
+                var next = series[i + 1].Time;
+                // The interval from cur to next uses the rate tagged on next, which is the rate in
                 // force over that interval. For example, 12 percent yearly under the compounding
                 // convention over 6 periods gives 1.009489^6, about 1.0583.
-                var fromToFactor = (decimal)(Math.Pow(interestRateToMonthly.TransformYearlyRateToTermRate(series[i + 1].Value, 1) + 1.0, DayCountConvention.PeriodsFromTo(cur, nex, Generator) ));
+                var fromToFactor = (decimal)(Math.Pow(interestRateToMonthly.TransformYearlyRateToTermRate(series[i + 1].Value, 1) + 1.0, DayCountConvention.PeriodsFromTo(cur, next, Generator) ));
 
-                yield return new DiscountFactor(fromToFactor, cur, nex);
+                yield return new DiscountFactor(fromToFactor, cur, next);
                 totalFactor *= fromToFactor;
-                if (!first) yield return new DiscountFactor(totalFactor, start, nex);
+                if (!first) yield return new DiscountFactor(totalFactor, start, next);
                 first = false;
             }
         }

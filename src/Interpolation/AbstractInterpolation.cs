@@ -45,7 +45,7 @@ namespace Elvezo.Core.Interpolation
             ValueRight = valueRight;
             PointLeft = x.First();
             PointRight = x.Last();
-            _pontIndex = Enumerable.Range(0, X.Count).ToList();
+            _pointIndex = Enumerable.Range(0, X.Count).ToList();
         }
 
         protected double PointRight { get; }
@@ -55,7 +55,7 @@ namespace Elvezo.Core.Interpolation
 
         protected IList<double> X => _x;
         protected IList<double> Ys => _ys;
-        protected IList<int> Indexes => _pontIndex;
+        protected IList<int> Indexes => _pointIndex;
 
 
 
@@ -79,6 +79,6 @@ namespace Elvezo.Core.Interpolation
 
         private readonly double[] _x;
         private readonly double[] _ys;
-        private readonly List<int> _pontIndex;
+        private readonly List<int> _pointIndex;
     }
 }

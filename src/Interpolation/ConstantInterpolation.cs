@@ -11,10 +11,10 @@ namespace Elvezo.Core.Interpolation
 {
     public class ConstantInterpolation : AbstractInterpolation
     {
-        public ConstantInterpolation(double[] x, double[] ys, double valueLeft, double valueRight, Func<double,double> leftWeight, Func<double,double> rigthWeight) : base(x, ys, valueLeft, valueRight)
+        public ConstantInterpolation(double[] x, double[] ys, double valueLeft, double valueRight, Func<double,double> leftWeight, Func<double,double> rightWeight) : base(x, ys, valueLeft, valueRight)
         {
             _left = leftWeight;
-            _right = rigthWeight;
+            _right = rightWeight;
         }
 
         public override double Interpolate(double t)

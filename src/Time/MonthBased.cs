@@ -14,8 +14,8 @@ namespace Elvezo.Core.Time
         public static IMonthBasedTime FromMonths(
             int totalMonths, 
             PeriodAt period = PeriodAt.Primo, 
-            bool resepectTotalMonths = false) 
-            => new MonthTime(totalMonths, period, resepectTotalMonths);
+            bool respectTotalMonths = false) 
+            => new MonthTime(totalMonths, period, respectTotalMonths);
         
         public static IMonthBasedTime AsUltimo(this IMonthBasedTime date) 
             => date.As == PeriodAt.Primo ? date.Flip() : date;
@@ -58,21 +58,21 @@ namespace Elvezo.Core.Time
         internal static string ToString(int yearValue, int monthOfYear, PeriodAt convention) 
             => $"{monthOfYear:D2}{(convention == PeriodAt.Ultimo ? "U" : "P")} {yearValue:D4}";
 
-        public static IMonthBasedTime TryParse(string inputR)
+        public static IMonthBasedTime TryParse(string input)
         {
             var success =false;
-            var x = TryParse(inputR, out success);
-            if (!success) throw new FormatException("input: "+inputR + " could not be parsed to a IMonthBasedTime : supported formats are: [DDCYYYY,DCYYYY,CYYYY,YYYY] C: P/U");
+            var x = TryParse(input, out success);
+            if (!success) throw new FormatException("input: "+input + " could not be parsed to a IMonthBasedTime : supported formats are: [DDCYYYY,DCYYYY,CYYYY,YYYY] C: P/U");
             return x;
         }
 
-        public static IMonthBasedTime TryParse(string inputR, out bool success)
+        public static IMonthBasedTime TryParse(string input, out bool success)
         {
             
             var monthOfYear = -1;
             var convention = "";
             var year = -1;
-            var nakedInput = inputR.Trim();
+            var nakedInput = input.Trim();
             var len = nakedInput.Length;
             success = true;
 
@@ -107,23 +107,23 @@ namespace Elvezo.Core.Time
                 success = false;
             }
 
-            var convetionUpper = convention.ToUpper();
-            var convetionType = PeriodAt.Primo;
+            var conventionUpper = convention.ToUpper();
+            var conventionType = PeriodAt.Primo;
 
-            if (convetionUpper == "U")
+            if (conventionUpper == "U")
             {
-                convetionType = PeriodAt.Ultimo;
+                conventionType = PeriodAt.Ultimo;
             }
-            else if (convetionUpper == "P")
+            else if (conventionUpper == "P")
             {
-                convetionType = PeriodAt.Primo;
+                conventionType = PeriodAt.Primo;
             }
             else
             {
                 success = false;
             }
 
-            return new MonthTime(year,monthOfYear ,convetionType);
+            return new MonthTime(year,monthOfYear ,conventionType);
         }
 
         public static IMonthBasedTime Month(this int year, int months = 1) 

@@ -222,13 +222,13 @@ namespace Elvezo.Core.Time
             return accumulator.Build();
         }
 
-        public static TimeSeries<TVal, TKey> Clone<TVal, TKey>(
-            this TimeSeries<TVal, TKey> ts)
-            where TVal : struct
-            where TKey : struct
+        public static TimeSeries<T, TK> Clone<T, TK>(
+            this TimeSeries<T, TK> ts)
+            where T : struct
+            where TK : struct
         {
             var newSeries = ts.Select(elem =>
-                new SeriesElement<TVal, TKey>(elem.Time, elem.Value)).ToList();
+                new SeriesElement<T, TK>(elem.Time, elem.Value)).ToList();
             return newSeries.Build();
 
         }

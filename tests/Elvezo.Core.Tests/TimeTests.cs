@@ -49,7 +49,7 @@ namespace Elvezo.Core.Tests
         public void J4_FirstTermRules_through_a_generators_FirstTerm()
         {
             DateTime First(FirstTermRule rule, int termsPrYear, DateTime start) =>
-                new DateGenerator(termsPrYear, firstTermrule: rule).FirstTerm(start);
+                new DateGenerator(termsPrYear, firstTermRule: rule).FirstTerm(start);
 
             Assert.Equal(D(2020, 3, 1), First(FirstTermRules.FirstMonthDanishConvention, 12, D(2020, 1, 15)));
             Assert.Equal(D(2020, 4, 1), First(FirstTermRules.FirstMonthDanishConvention, 4, D(2020, 1, 15)));
@@ -258,7 +258,7 @@ namespace Elvezo.Core.Tests
         {
             Assert.Throws<ArgumentException>(() => new DateGenerator(5));
             Assert.Throws<ArgumentException>(() => new YearPeriods(0));
-            Assert.Throws<ArgumentException>(() => new DateGenerator(12, firstTermrule: FirstTermRules.BondPaymentToDate(D(2020, 6, 15))).FirstTerm(D(2020, 1, 1)));
+            Assert.Throws<ArgumentException>(() => new DateGenerator(12, firstTermRule: FirstTermRules.BondPaymentToDate(D(2020, 6, 15))).FirstTerm(D(2020, 1, 1)));
             Assert.Throws<FormatException>(() => MonthBased.TryParse("13X2020"));
             Assert.Throws<ArgumentException>(() => new Series<int, decimal> { { 2020, 1m }, { 2020, 2m } });
             Assert.Throws<ArgumentException>(() => DateToMonths.OverDayThenUp(0));

@@ -83,7 +83,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
             {
                 _from = from;
                 _to = to;
-                _genearlDateGenerator = new DateGenerator(12, firstTermrule: FirstTermRules.PassThrough);
+                _genearlDateGenerator = new DateGenerator(12, firstTermRule: FirstTermRules.PassThrough);
                 _generalDayCountConvention = new DayCountConventionActualActual();
                 _summaryDateGenerator = DateGenerator.Ultimo(1);
                 _interestRateConvention = new CompoundsToTermInterestRateConvention();

@@ -26,12 +26,12 @@ namespace Elvezo.Core.Time.Months
         public Year(int year):this(year, PeriodAt.Primo)
         {}
 
-        public Year(int year, PeriodAt isPrimo)
+        public Year(int year, PeriodAt convention)
         {
-            As = isPrimo;
+            As = convention;
             YearValue = year;
-            TotalMonths = (int) isPrimo == 0 ? year * 12 + 1 : (year + 1) * 12 + 1;
-            MonthOfYear = (int) isPrimo == 0 ? 1 : 12;
+            TotalMonths = convention == PeriodAt.Primo ? year * 12 + 1 : (year + 1) * 12 + 1;
+            MonthOfYear = convention == PeriodAt.Primo ? 1 : 12;
         }
 
         public PeriodAt As { get; }
@@ -74,9 +74,9 @@ namespace Elvezo.Core.Time.Months
         }
 
 
-        public static Year operator +(Year y1, int left)
+        public static Year operator +(Year left, int right)
         {
-            return new Year(y1.YearValue + left, y1.As);
+            return new Year(left.YearValue + right, left.As);
         }
 
         public static Year operator +(int left, Year right)

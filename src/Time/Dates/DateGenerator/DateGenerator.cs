@@ -14,14 +14,14 @@ namespace Elvezo.Core.Time.Dates.DateGenerator
         private readonly int _days;
         private readonly FirstTermRule _firstTermRule;
 
-        public DateGenerator(int termsPrYear, int months = 0, int days = 0, FirstTermRule firstTermrule = null)
+        public DateGenerator(int termsPrYear, int months = 0, int days = 0, FirstTermRule firstTermRule = null)
         {
             Validation.ValidTermsPrYear(termsPrYear, nameof(termsPrYear));
             TermsPrYear = termsPrYear;
             _monthsInTerm = 12 / termsPrYear;
             _months = months;
             _days = days;
-            _firstTermRule = firstTermrule ?? FirstTermRules.PassThrough;
+            _firstTermRule = firstTermRule ?? FirstTermRules.PassThrough;
         }
 
         /// <summary>
