@@ -9,33 +9,33 @@ namespace Elvezo.Core.MoneyMath
         {
             var all = statments.TakeAll();
 
-            var all2  = all.GroupBy(x => x.Source, x => x).Select(x => x.Key);
-            var all3 = all.GroupBy(x => x.PaidAtTime.Time,x=>x).ToDictionary(x=>x.Key, x=> x.ToDictionary(y=>y.Source,y=>y));
+            var sources  = all.GroupBy(x => x.Source, x => x).Select(x => x.Key);
+            var byTime = all.GroupBy(x => x.PaidAtTime.Time,x=>x).ToDictionary(x=>x.Key, x=> x.ToDictionary(y=>y.Source,y=>y));
             
             var pad = 16+digits;
-            var order= all2.Where(x=>x != TermType.Balance).Concat(new []{ TermType.Balance }).ToList();
+            var order= sources.Where(x=>x != TermType.Balance).Concat(new []{ TermType.Balance }).ToList();
 
-            var b = string.Concat(order.Aggregate("AtTime".PadLeft(pad), (seed, element) => (seed + element.ToString("G").PadLeft(pad))),"\n");
-            foreach (var key in all3.Keys)
+            var table = string.Concat(order.Aggregate("AtTime".PadLeft(pad), (seed, element) => (seed + element.ToString("G").PadLeft(pad))),"\n");
+            foreach (var key in byTime.Keys)
             {
-                b += key.ToString("d").PadLeft(pad);
-                if (!all3.TryGetValue(key, out var dic))
-                    dic = new Dictionary<TermType, IPaymentStatement>();
+                table += key.ToString("d").PadLeft(pad);
+                if (!byTime.TryGetValue(key, out var row))
+                    row = new Dictionary<TermType, IPaymentStatement>();
 
                 foreach (var orderItem in order)
                 {
-                    if (dic.TryGetValue(orderItem, out var statementValue))
+                    if (row.TryGetValue(orderItem, out var statementValue))
                     {
-                        b += (statementValue.Amount.Amount ).ToString("C" + digits).PadLeft(pad);
+                        table += (statementValue.Amount.Amount ).ToString("C" + digits).PadLeft(pad);
                     }
                     else
                     {
-                        b += 0.ToString("C" + digits).PadLeft(pad);
+                        table += 0.ToString("C" + digits).PadLeft(pad);
                     }
                 }
-                b += "\n";
+                table += "\n";
             }
-            return b;
+            return table;
         }
         public static CachePaymentStatments ToCache(this IEnumerable<IPaymentStatement> paymentStatements, bool lazy=true)
             => new CachePaymentStatments(paymentStatements,lazy);

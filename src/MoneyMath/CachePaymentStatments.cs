@@ -80,10 +80,10 @@ namespace Elvezo.Core.MoneyMath
         public IReadOnlyCollection<IPaymentStatement> AllSoFar
             => new ReadOnlyCollection<IPaymentStatement>(_list);
 
-        private void CalculateEager(int numberOfElments =Int32.MaxValue)
+        private void CalculateEager(int numberOfElements =Int32.MaxValue)
         {
             var nr = 0;
-            while (nr <= numberOfElments)
+            while (nr <= numberOfElements)
             {
                 var nextPaymentStatment = _paymentsEnumerator.MoveNext() ? _paymentsEnumerator.Current : null;
                 if (nextPaymentStatment == null)

@@ -18,30 +18,30 @@ namespace Elvezo.Core.MoneyMath
 
     public int Terms(DateTime from, DateTime to)
     {
-      var c = 0;
-      if (to <= from) return c;
+      var count = 0;
+      if (to <= from) return count;
       while (true)
       {
-        var cc = _dateGenerator.NextTerm(from);
-        if (cc <= to)
+        var next = _dateGenerator.NextTerm(from);
+        if (next <= to)
         {
-          c += 1;
+          count += 1;
         }
         else
         {
-          return c;
+          return count;
         }
 
-        from = cc;
+        from = next;
       }
     }
 
     public MonthDateCalculationOutput CalculateTerms(DateTime from, DateTime to)
     {
-      var isTermfirst = _dateGenerator.IsTermDate(from);
+      var isTermFirst = _dateGenerator.IsTermDate(from);
       var isTermSecond = _dateGenerator.IsTermDate(to);
 
-      if (isTermfirst & isTermSecond)
+      if (isTermFirst & isTermSecond)
       {
         return new MonthDateCalculationOutput(0m, (decimal)_convention.PeriodsFromTo(from, to, _dateGenerator), 0m);
       }
@@ -56,7 +56,7 @@ namespace Elvezo.Core.MoneyMath
 
       var next = _dateGenerator.NextTerm(from);
 
-      if (isTermfirst & !isTermSecond)
+      if (isTermFirst & !isTermSecond)
       {
         var head = 0m;
         var tail = (decimal)_convention.PeriodsFromTo(previous, to, _dateGenerator);

@@ -119,10 +119,10 @@ namespace Elvezo.Core.MoneyMath
                 start= DateGenerator.IsTermDate(from.AddSeconds(1));
                 end = DateGenerator.IsTermDate(to.AddSeconds(1));
             }
-            var x = new CalculateMonthsBetween(DateGenerator, _dayCountConvention).CalculateTerms(from, to);
-            var whole = x.Whole;
-            var head = x.Head;
-            var tail = x.Tail;
+            var terms = new CalculateMonthsBetween(DateGenerator, _dayCountConvention).CalculateTerms(from, to);
+            var whole = terms.Whole;
+            var head = terms.Head;
+            var tail = terms.Tail;
 
             //Given a zero payment return a NoDeposit calculation, without any numerical evaluations.
             if (PaymentPrTerm.IsZero())

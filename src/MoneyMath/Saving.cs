@@ -49,15 +49,15 @@ namespace Elvezo.Core.MoneyMath
     {
       var startBalance = _payment.AsNominal(from, _factors).Amount;
       var years = _dayCountConvention.PeriodsFromTo(from, to.AsPrimo(), _dateGenerator);
-      var correctRate = _interestRateConvention.TransformYearlyRateToTermRate(RealRate(_rate, _inflation).ToFraction,
+      var realRatePrTerm = _interestRateConvention.TransformYearlyRateToTermRate(RealRate(_rate, _inflation).ToFraction,
         _monthsInTerm);
-      var realBalance = startBalance * (decimal)Math.Pow(correctRate + 1, years);
+      var realBalance = startBalance * (decimal)Math.Pow(realRatePrTerm + 1, years);
       var nominalBalance = realBalance;
 
       if (_realBeregning)
       {
-        var c1 = _interestRateConvention.TransformYearlyRateToTermRate(_rate.ToFraction, _monthsInTerm);
-        nominalBalance = startBalance * (decimal)Math.Pow(c1 + 1, years);
+        var nominalRatePrTerm = _interestRateConvention.TransformYearlyRateToTermRate(_rate.ToFraction, _monthsInTerm);
+        nominalBalance = startBalance * (decimal)Math.Pow(nominalRatePrTerm + 1, years);
       }
 
       return new SavingResult(from, nominalBalance, realBalance, (decimal)years);

@@ -29,15 +29,15 @@ namespace Elvezo.Core.MoneyMath
         private readonly DateTime _from;
         private readonly DateTime _to;
         private readonly IDayCountConvention _generalDayCountConvention;
-        private readonly IDateGenerator _genearlDateGenerator;
+        private readonly IDateGenerator _generalDateGenerator;
         private readonly IInterestRateConvention _interestRateConvention;
-        private readonly int _genearlMonthsInTerm;
+        private readonly int _generalMonthsInTerm;
         private readonly IDateGenerator _summaryDateGenerator;
         private readonly PaymentAmountSeries _singlePayments;
         private readonly DepositTimeSeries _deposits;
         private readonly PercentTimeSeries _inflation;
         private readonly PercentTimeSeries _interestRates;
-        private readonly IDiscountFactors _discounFactors;
+        private readonly IDiscountFactors _discountFactors;
         private readonly bool _showAllEvents;
         private readonly INegativBalanceHandler _negativBalance;
 
@@ -45,15 +45,15 @@ namespace Elvezo.Core.MoneyMath
             DateTime from,
             DateTime to,
             IDayCountConvention generalDayCountConvention,
-            IDateGenerator genearlDateGenerator,
+            IDateGenerator generalDateGenerator,
             IInterestRateConvention interestRateConvention,
-            int genearlMonthsInTerm,
+            int generalMonthsInTerm,
             IDateGenerator summaryDateGenerator,
             PaymentAmountSeries singlePayments,
             DepositTimeSeries deposits,
             PercentTimeSeries inflation,
             PercentTimeSeries interestRates,
-            IDiscountFactors discounFactors,
+            IDiscountFactors discountFactors,
             bool showAllEvents,
             INegativBalanceHandler negativBalance,
             ISegmentCalculatorBuilder builder)
@@ -61,15 +61,15 @@ namespace Elvezo.Core.MoneyMath
             _from = from;
             _to = to;
             _generalDayCountConvention = generalDayCountConvention;
-            _genearlDateGenerator = genearlDateGenerator;
+            _generalDateGenerator = generalDateGenerator;
             _interestRateConvention = interestRateConvention;
-            _genearlMonthsInTerm = genearlMonthsInTerm;
+            _generalMonthsInTerm = generalMonthsInTerm;
             _summaryDateGenerator = summaryDateGenerator;
             _singlePayments = singlePayments;
             _deposits = deposits;
             _inflation = inflation;
             _interestRates = interestRates;
-            _discounFactors = discounFactors;
+            _discountFactors = discountFactors;
             _showAllEvents = showAllEvents;
             _negativBalance = negativBalance;
             GetBuilder = builder;
@@ -84,7 +84,7 @@ namespace Elvezo.Core.MoneyMath
 
             decimal balance = 0;
 
-            IDiscountFactors discountFactorRepository = _discounFactors ??
+            IDiscountFactors discountFactorRepository = _discountFactors ??
                                                         new DiscountFactorsRepositoryPassThrough();
             var payments = _deposits ?? DepositTimeSeries.NoPayments;
             var nominalRate = _interestRates ?? PercentTimeSeries.NoRate;
@@ -92,7 +92,7 @@ namespace Elvezo.Core.MoneyMath
             var principalPayments = _singlePayments ?? PaymentAmountSeries.NoPayments;
 
 
-            var principalAsDictionary = principalPayments.Series.ToLookup(x => x.AtTime, x => x.Payment);
+            var principalByTime = principalPayments.Series.ToLookup(x => x.AtTime, x => x.Payment);
 
             var allDates = _summaryDateGenerator.FromTo(_from, _to, false)
                 .ToTimeSegment(TimeEvent.Summary)
@@ -114,7 +114,7 @@ namespace Elvezo.Core.MoneyMath
             var i = inflation[_from];
             var realRatePrTerm =
                 _interestRateConvention.TransformYearlyRateToTermRateDecimal(RealRate(nr, i).ToFraction,
-                    _genearlMonthsInTerm);
+                    _generalMonthsInTerm);
             DateTime timeLast = _from;
 
             var timeLastSummary = _from;
@@ -125,7 +125,7 @@ namespace Elvezo.Core.MoneyMath
             var dates = allDates.GroupBy(o => o.Time).OrderBy(o => o.Key)
                 .Select(x => new TimePoint(x.Key, x.SelectMany(y => y.TimeEvent).ToArray())).ToList();
 
-            var dates2 = allDates.Where(x =>
+            var eventPoints = allDates.Where(x =>
                     !x.HasEvent(TimeEvent.Summary) &&
                     !x.HasEvent(TimeEvent.Start) &&
                     !x.HasEvent(TimeEvent.End))
@@ -137,7 +137,7 @@ namespace Elvezo.Core.MoneyMath
                     .Select(x => new
                     {
                         Interval = x,
-                        TimePoints = dates2.Where(x.IsInInterval).ToList()
+                        TimePoints = eventPoints.Where(x.IsInInterval).ToList()
                     })
                     .ToList();
 
@@ -153,7 +153,7 @@ namespace Elvezo.Core.MoneyMath
                 var balanceL = balance;
 
                 decimal terms = (decimal) _generalDayCountConvention
-                    .PeriodsFromTo(timeLast, time.AsPrimo(), _genearlDateGenerator);
+                    .PeriodsFromTo(timeLast, time.AsPrimo(), _generalDateGenerator);
 
 
                 decimal rate = balance * ((decimal) Math.Pow((double) (realRatePrTerm + 1), (double) terms) - 1);
@@ -175,7 +175,7 @@ namespace Elvezo.Core.MoneyMath
 
                         var deposit = paymentEntry.Deposit.MakeBuilder()
                             .WithDayCountConvention(_generalDayCountConvention)
-                            .WithDiscountFactors(_discounFactors)
+                            .WithDiscountFactors(_discountFactors)
                             .WithInflation(i)
                             .WithRate(nr)
                             .WithInterestRateConvention(_interestRateConvention)
@@ -226,7 +226,7 @@ namespace Elvezo.Core.MoneyMath
                 if (events.Contains(TimeEvent.SingleDeposit))
                 {
                     decimal amountNominal = 0;
-                    foreach (var amount in principalAsDictionary[time])
+                    foreach (var amount in principalByTime[time])
                         amountNominal += amount.AsNominal(time, discountFactorRepository).Amount;
 
                     balance += amountNominal;
@@ -245,34 +245,29 @@ namespace Elvezo.Core.MoneyMath
                     nr = nominalRate[time];
                     realRatePrTerm =
                         _interestRateConvention.TransformYearlyRateToTermRateDecimal(RealRate(nr, i).ToFraction,
-                            _genearlMonthsInTerm);
+                            _generalMonthsInTerm);
                 }
 
                 if (_showAllEvents || terms != 0 & events.Contains(TimeEvent.Summary) ||
                     events.Contains(TimeEvent.Start) ||
                     events.Contains(TimeEvent.End))
                 {
-                    var frT = timeLastSummary;
+                    var fromPoint = new TimePoint(timeLastSummary, new TimeEvent[0]);
+                    var toPoint = new TimePoint(time, events.ToArray());
 
-
-                    var toT = time;
-
-                    TimePoint ftP = new TimePoint(frT, new TimeEvent[0]);
-                    TimePoint ttP = new TimePoint(toT, events.ToArray());
-
-                    var interval = new TimePointInterval(ftP, ttP);
+                    var interval = new TimePointInterval(fromPoint, toPoint);
 
                     yield return new DepositStatement(interval,
-                        i == Percent.Zero | toT == _from ? depositsSummary : depositsSummary.PaidAt(_from),
+                        i == Percent.Zero | time == _from ? depositsSummary : depositsSummary.PaidAt(_from),
                         TermType.Deposit);
 
                     yield return new InterestRate(interval,
-                        i == Percent.Zero | toT == _from ? ratesSummary : ratesSummary.PaidAt(_from),
+                        i == Percent.Zero | time == _from ? ratesSummary : ratesSummary.PaidAt(_from),
                         TermType.Interest);
 
 
-                    yield return new Balance(ttP,
-                        i == Percent.Zero | toT == _from ? balance : balance.PaidAt(_from),
+                    yield return new Balance(toPoint,
+                        i == Percent.Zero | time == _from ? balance : balance.PaidAt(_from),
                         TermType.Balance);
 
 
@@ -304,13 +299,13 @@ namespace Elvezo.Core.MoneyMath
         {
             private readonly DateTime _from;
             private readonly DateTime _to;
-            private readonly IDateGenerator _genearlDateGenerator;
-            private readonly int _genearlMonthsInTerm;
+            private readonly IDateGenerator _generalDateGenerator;
+            private readonly int _generalMonthsInTerm;
             
             private IDayCountConvention _generalDayCountConvention;
             private IDateGenerator _summaryDateGenerator;
             private IInterestRateConvention _interestRateConvention;
-            private IDiscountFactors _discounFactors;
+            private IDiscountFactors _discountFactors;
             private DepositTimeSeries _deposits;
             private PaymentAmountSeries _singlePayments;
             private bool _showAllEvents;
@@ -319,21 +314,21 @@ namespace Elvezo.Core.MoneyMath
             private readonly Dictionary<DateTime, Percent> _inflation = new Dictionary<DateTime, Percent>();
             private readonly Dictionary<DateTime, Percent> _interestRates = new Dictionary<DateTime, Percent>();
             private PercentTimeSeries _inflationSeries = null;
-            private PercentTimeSeries _intereSeries = null;
+            private PercentTimeSeries _interestSeries = null;
 
             public Builder(DateTime from, DateTime to)
             {
                 _from = from;
                 _to = to;
-                _genearlMonthsInTerm = 1;
-                _genearlDateGenerator = new DateGenerator(12, 0, 0, FirstTermRules.PassThrough);
+                _generalMonthsInTerm = 1;
+                _generalDateGenerator = new DateGenerator(12, 0, 0, FirstTermRules.PassThrough);
                 _generalDayCountConvention = new DayCountConventionActualActual();
                 _summaryDateGenerator = DateGenerator.Ultimo(1);
                 _interestRateConvention = new CompoundsToTermInterestRateConvention();
                 _deposits = DepositTimeSeries.NoPayments;
                 _singlePayments = PaymentAmountSeries.NoPayments;
                 _singlePaymentsL = new List<IPaymentStatus>();
-                _discounFactors = null;
+                _discountFactors = null;
                 _showAllEvents = false;
                 _negativBalanceHandler = new AllowMinusBalanceHandler();
             }
@@ -358,7 +353,7 @@ namespace Elvezo.Core.MoneyMath
 
             public ISegmentCalculatorBuilder WithInterestRates(PercentTimeSeries rates)
             {
-                _intereSeries = rates;
+                _interestSeries = rates;
                 return this;
             }
 
@@ -422,7 +417,7 @@ namespace Elvezo.Core.MoneyMath
 
             public ISegmentCalculatorBuilder WithDiscountFactors(IDiscountFactors discountFactors)
             {
-                _discounFactors = discountFactors;
+                _discountFactors = discountFactors;
                 return this;
             }
 
@@ -526,15 +521,15 @@ namespace Elvezo.Core.MoneyMath
                                 new PercentTimeSeries(_inflation.Select(x => SeriesElement.Create(x.Key, x.Value))
                                     .Build());
 
-                var interestRates = _intereSeries ??
+                var interestRates = _interestSeries ??
                                     new PercentTimeSeries(_interestRates.Select(x => SeriesElement.Create(x.Key, x.Value))
                                         .Build());
 
-                if (_discounFactors == null & _inflation.Count != 0)
+                if (_discountFactors == null & _inflation.Count != 0)
                 {
                     if (_inflation.Count != 0)
                     {
-                        _discounFactors =
+                        _discountFactors =
                             new DiscountFactorsRepository(inflation.TimeSeries.Select(x =>
                                     SeriesElement.Create(x.Time, x.Value.ToFraction))
                                 .Build(),
@@ -542,7 +537,7 @@ namespace Elvezo.Core.MoneyMath
                     }
                     else
                     {
-                        _discounFactors = new DiscountFactorsRepositoryPassThrough();
+                        _discountFactors = new DiscountFactorsRepositoryPassThrough();
                     }
                 }
 
@@ -556,15 +551,15 @@ namespace Elvezo.Core.MoneyMath
                     _from,
                     _to,
                     _generalDayCountConvention,
-                    _genearlDateGenerator,
+                    _generalDateGenerator,
                     _interestRateConvention,
-                    _genearlMonthsInTerm,
+                    _generalMonthsInTerm,
                     _summaryDateGenerator,
                     _singlePayments,
                     _deposits,
                     inflation,
                     interestRates,
-                    _discounFactors,
+                    _discountFactors,
                     _showAllEvents,
                     _negativBalanceHandler,
                     this);

@@ -34,7 +34,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
             DepositTimeSeries deposits,
             PercentTimeSeries inflation,
             PercentTimeSeries interestRates,
-            IDiscountFactors discounFactors,
+            IDiscountFactors discountFactors,
             bool showAllEvents,
             INegativBalanceHandler negativBalance,
             IAccountStreamBuilder builder)
@@ -44,7 +44,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                 new TimePoint(x.AtTime, new[] { TimeEvent.SingleDeposit }), x.Payment, TermType.SinglePayment)).ToArray();
             Calculator = new CachePaymentStatments(AccountStreamCalculator.Calculate(from, to, dayCountConvention,
                 (TermsPrYear)summaryDateGenerator.TermsPrYear, deposits, interestRates, inflation,
-                interestRateConvention, discounFactors, single));
+                interestRateConvention, discountFactors, single));
         }
 
 
@@ -53,7 +53,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
             private readonly DateTime _from;
             private readonly DateTime _to;
 
-            private readonly IDateGenerator _genearlDateGenerator;
+            private readonly IDateGenerator _generalDateGenerator;
 
             private IDayCountConvention _generalDayCountConvention;
 
@@ -61,7 +61,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
 
             private IInterestRateConvention _interestRateConvention;
 
-            private IDiscountFactors _discounFactors;
+            private IDiscountFactors _discountFactors;
 
             private readonly Dictionary<DateTime, Percent> _inflation = new Dictionary<DateTime, Percent>();
             private readonly Dictionary<DateTime, Percent> _interestRates = new Dictionary<DateTime, Percent>();
@@ -71,7 +71,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
 
             private PercentTimeSeries _inflationSeries = null;
 
-            private PercentTimeSeries _intereSeries = null;
+            private PercentTimeSeries _interestSeries = null;
 
             private bool _showAllEvents;
 
@@ -83,14 +83,14 @@ namespace Elvezo.Core.MoneyMath.AccountStream
             {
                 _from = from;
                 _to = to;
-                _genearlDateGenerator = new DateGenerator(12, firstTermRule: FirstTermRules.PassThrough);
+                _generalDateGenerator = new DateGenerator(12, firstTermRule: FirstTermRules.PassThrough);
                 _generalDayCountConvention = new DayCountConventionActualActual();
                 _summaryDateGenerator = DateGenerator.Ultimo(1);
                 _interestRateConvention = new CompoundsToTermInterestRateConvention();
                 _deposits = DepositTimeSeries.NoPayments;
                 _singlePayments = PaymentAmountSeries.NoPayments;
                 _singlePaymentsL = new List<IPaymentStatus>();
-                _discounFactors = null;
+                _discountFactors = null;
                 _showAllEvents = false;
                 _negativBalanceHandler = new AllowMinusBalanceHandler();
             }
@@ -115,7 +115,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
 
             public IAccountStreamBuilder WithInterestRates(PercentTimeSeries rates)
             {
-                _intereSeries = rates;
+                _interestSeries = rates;
                 return this;
             }
 
@@ -191,7 +191,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
 
             public IAccountStreamBuilder WithDiscountFactors(IDiscountFactors discountFactors)
             {
-                _discounFactors = discountFactors;
+                _discountFactors = discountFactors;
                 return this;
             }
 
@@ -284,19 +284,19 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                     _interestRates.Add(DateTime.MinValue, Percent.Zero);
                 }
                 var inflationSeries = _inflationSeries ?? new PercentTimeSeries(_inflation.Select(x => SeriesElement.Create(x.Key, x.Value)).Build());
-                var interestSeries = _intereSeries ?? new PercentTimeSeries(_interestRates.Select(x => SeriesElement.Create(x.Key, x.Value)).Build());
+                var interestSeries = _interestSeries ?? new PercentTimeSeries(_interestRates.Select(x => SeriesElement.Create(x.Key, x.Value)).Build());
 
 
-                if (_discounFactors == null && _inflation.Count != 0)
+                if (_discountFactors == null && _inflation.Count != 0)
                 {
                     if (_inflation.Count != 0)
                     {
-                        _discounFactors = new DiscountFactorsRepository(inflationSeries.TimeSeries.Select(x =>
+                        _discountFactors = new DiscountFactorsRepository(inflationSeries.TimeSeries.Select(x =>
                             SeriesElement.Create(x.Time, x.Value.ToFraction)).Build(), InterestRateConventions.CompoundsToAnnual);
                     }
                     else
                     {
-                        _discounFactors = new DiscountFactorsRepositoryPassThrough();
+                        _discountFactors = new DiscountFactorsRepositoryPassThrough();
                     }
                 }
 
@@ -308,14 +308,14 @@ namespace Elvezo.Core.MoneyMath.AccountStream
 
                 return new AccountStream(_from, _to,
                     _generalDayCountConvention,
-                    _genearlDateGenerator,
+                    _generalDateGenerator,
                     _interestRateConvention,
                     _summaryDateGenerator,
                     _singlePayments,
                     _deposits,
                     inflationSeries,
                     interestSeries,
-                    _discounFactors,
+                    _discountFactors,
                     _showAllEvents,
                     _negativBalanceHandler,
                     this

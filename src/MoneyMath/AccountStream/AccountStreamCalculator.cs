@@ -25,7 +25,7 @@ namespace Elvezo.Core.MoneyMath.AccountStream
             PercentTimeSeries rates,
             PercentTimeSeries inflation,
             IInterestRateConvention interestRateConvention,
-            IDiscountFactors discounFactors,
+            IDiscountFactors discountFactors,
             IPaymentStatement[] singleDeposit)
         {
 
@@ -49,12 +49,9 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                 .Concat(SegmentUtil.ToTimeSegment(deposits.Entries.Select(x => x.Interval.To >= t ? t : x.Interval.To), TimeEvent.DepositEnd))
                 .Where(x => x.Time >= f && x.Time <= t).ToList();
 
-            var ss = singleDeposit.GroupBy(x => x.PaidAtTime.Time).ToDictionary(x => x.Key, x => x.ToArray());
+            var singlePaymentsByTime = singleDeposit.GroupBy(x => x.PaidAtTime.Time).ToDictionary(x => x.Key, x => x.ToArray());
 
             decimal balance = 0;
-
-            var discountFactors = discounFactors;
-            var interestConvention = interestRateConvention;
 
             foreach (var eventInterval in summary.Select(x => new
             {
@@ -71,26 +68,26 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                     var tf = interval.From.Time;
                     var tt = interval.To.Time;
 
-                    var rate_infl = rateInflationSeries[tf];
+                    var rateAndInflation = rateInflationSeries[tf];
 
                     // Each single payment is taken once, also where one interval ends where the next begins.
-                    var pay_b = ss.Remove(tf, out var payment) ? payment : null;
+                    var paidAtStart = singlePaymentsByTime.Remove(tf, out var atStart) ? atStart : null;
 
-                    var pay_delta = pay_b?.Sum(x => x.Amount.AsNominal(tf, discountFactors).Amount) ?? 0;
+                    var paidAtStartAmount = paidAtStart?.Sum(x => x.Amount.AsNominal(tf, discountFactors).Amount) ?? 0;
 
-                    var pay_a = ss.Remove(tt, out var payment_t) ? payment_t : null;
+                    var paidAtEnd = singlePaymentsByTime.Remove(tt, out var atEnd) ? atEnd : null;
 
-                    var pay_a_delta = pay_a?.Sum(x => x.Amount.AsNominal(tt, discountFactors).Amount) ?? 0;
+                    var paidAtEndAmount = paidAtEnd?.Sum(x => x.Amount.AsNominal(tt, discountFactors).Amount) ?? 0;
 
-                    var pb = balance + pay_delta;
+                    var openingBalance = balance + paidAtStartAmount;
 
                     var result = new Saving.Builder()
                         .WithDayCountConvention(dayCountConvention)
                         .WithDiscountFactors(discountFactors)
-                        .WithInterestRateConvention(interestConvention)
-                        .WithInflation(rate_infl.inflation)
-                        .WithRate(rate_infl.rate)
-                        .WithStartBalance(pb)
+                        .WithInterestRateConvention(interestRateConvention)
+                        .WithInflation(rateAndInflation.inflation)
+                        .WithRate(rateAndInflation.rate)
+                        .WithStartBalance(openingBalance)
                         .Build()
                         .Calculate(tf, tt);
                     var depositBalanceBefore = 0m;
@@ -102,11 +99,11 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                     {
                         var depositBuilder = depositEntry.Deposit.MakeBuilder()
                             .WithDayCountConvention(dayCountConvention)
-                            .WithInflation(rate_infl.inflation)
-                            .WithRate(rate_infl.rate)
+                            .WithInflation(rateAndInflation.inflation)
+                            .WithRate(rateAndInflation.rate)
                             .WithStartBoundary(PartialTerms.NoBrokenTerms)
                             .WithEndBoundary(PartialTerms.NoBrokenTerms)
-                            .WithInterestRateConvention(interestConvention)
+                            .WithInterestRateConvention(interestRateConvention)
                             .WithDiscountFactors(discountFactors);
                         
                         // The boundaries are this deposit's own start and end, held within f and t as the points are.
@@ -135,24 +132,24 @@ namespace Elvezo.Core.MoneyMath.AccountStream
                     }
 
 
-                    var interestRate = result.NominalBalance - pb + (depositBalance - depositPremium);
+                    var interestRate = result.NominalBalance - openingBalance + (depositBalance - depositPremium);
                     var depositPaymentPartially = depositPremium;
 
-                    pb = pb + depositBalanceBefore;
-                    balance = result.NominalBalance + depositBalance + pay_a_delta;
+                    openingBalance = openingBalance + depositBalanceBefore;
+                    balance = result.NominalBalance + depositBalance + paidAtEndAmount;
 
-                    if (pay_b != null)
-                        foreach (var single in pay_b) yield return single;
+                    if (paidAtStart != null)
+                        foreach (var single in paidAtStart) yield return single;
 
                     if (interval.From.HasEvent(TimeEvent.Summary) || interval.From.HasEvent(TimeEvent.Start) ||
                         interval.From.HasEvent(TimeEvent.End))
-                        yield return new Balance(interval.From, pb, TermType.Balance);
+                        yield return new Balance(interval.From, openingBalance, TermType.Balance);
 
                     yield return new DepositStatement(interval, depositPaymentPartially, TermType.Deposit);
 
                     yield return new InterestRate(interval, interestRate, TermType.Interest);
-                    if (pay_a != null)
-                        foreach (var single in pay_a) yield return single;
+                    if (paidAtEnd != null)
+                        foreach (var single in paidAtEnd) yield return single;
                     if (interval.To.HasEvent(TimeEvent.Summary) || interval.To.HasEvent(TimeEvent.Start) ||
                         interval.To.HasEvent(TimeEvent.End))
                         yield return new Balance(interval.To, balance, TermType.Balance);
