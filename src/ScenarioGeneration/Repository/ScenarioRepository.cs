@@ -65,18 +65,18 @@ namespace Elvezo.Core.ScenarioGeneration.Repository
 
         public void Add(IScenario scenario)
         {
-            List<IScenario> cartoonLine = null;
+            List<IScenario> scenarios = null;
             // A known type gets the scenario appended to its stored list; a new type gets a fresh
             // one-item list.
-            if (_scenarios.TryGetValue(scenario.Type, out cartoonLine))
+            if (_scenarios.TryGetValue(scenario.Type, out scenarios))
             {
                 _scenarios[scenario.Type].Add(scenario);
                 _lasts[scenario.Type] = scenario;
             }
             else
             {
-                cartoonLine = new List<IScenario>() { scenario };
-                _scenarios.AddOrUpdate(scenario.Type, cartoonLine, (key, oldValue) => cartoonLine);
+                scenarios = new List<IScenario>() { scenario };
+                _scenarios.AddOrUpdate(scenario.Type, scenarios, (key, oldValue) => scenarios);
                 _lasts.AddOrUpdate(scenario.Type, scenario, (key, oldValue) => scenario);
             }
         }
@@ -127,9 +127,9 @@ namespace Elvezo.Core.ScenarioGeneration.Repository
             if (header)
                 csv = string.Join(sep, new string[] { "Id", "AtTime", "Rate", "Type" }) + "\n";
 
-            foreach(var cartoon in _scenarios)
+            foreach(var typeScenarios in _scenarios)
             {
-                foreach(var scenario in cartoon.Value)
+                foreach(var scenario in typeScenarios.Value)
                 {
                     csv += id + sep;
                     csv += scenario.AtTime.ToString("yyyy-MM-dd") + sep;
@@ -151,24 +151,24 @@ namespace Elvezo.Core.ScenarioGeneration.Repository
         /// </summary>
         public override string ToString()
         {
-            const int lwith = 16;
+            const int width = 16;
             var table = 
                 _scenarios.SelectMany(x => x.Value)
                 .GroupBy(x => x.AtTime, x => x)
                 .ToDictionary(x => x.Key, x => x.ToDictionary(y=>y.Type,y=>y));
             var strOut =
                 _scenarios.Keys.Aggregate(
-                    "AtTime".PadLeft(lwith),
-                    (s,e) => s + e.ToString().PadLeft(lwith)
+                    "AtTime".PadLeft(width),
+                    (s,e) => s + e.ToString().PadLeft(width)
                     ) + "\n";
             foreach (var key in table.Keys)
             {
-                strOut += key.ToString("yyyy-MM-dd").PadLeft(lwith);
-                foreach(var cartoonKey in table[key])
+                strOut += key.ToString("yyyy-MM-dd").PadLeft(width);
+                foreach(var cell in table[key])
                 {
                     // p5 prints the rate as a percentage with five decimals, so 0.0125 shows as
                     // 1.25000 followed by a percent sign, in the current culture.
-                    strOut += cartoonKey.Value.Rate.ToString("p5").PadLeft(lwith);
+                    strOut += cell.Value.Rate.ToString("p5").PadLeft(width);
                 }
                 strOut += "\n";
             }

@@ -108,10 +108,10 @@ namespace Elvezo.Core.Time.Months
                 Validation.ValidTermsPrYear(termsPrYear, nameof(termsPrYear));
                 Validation.ValidMonthAsInt(offsetMonth, nameof(offsetMonth));
 
-                var mpt = 12 / termsPrYear;
+                var monthsInTerm = 12 / termsPrYear;
 
                 // ReSharper disable once PossibleMultipleEnumeration
-                var atMonth = Enumerable.Range(0, termsPrYear).Select(x => offsetMonth + mpt * x);
+                var atMonth = Enumerable.Range(0, termsPrYear).Select(x => offsetMonth + monthsInTerm * x);
 
                 var combos = BuildCombos(atMonth, periods).ToList();
 
