@@ -6,7 +6,7 @@ namespace Elvezo.Core.Tests
     public class BasicTypesTests
     {
         [Fact]
-        public void J1_Money_and_Percent_arithmetic()
+        public void Money_and_Percent_arithmetic()
         {
             var ten = new Money(10m, Currency.DKK);
             Assert.Equal(new Money(15m, Currency.DKK), ten + new Money(5m, Currency.DKK));

@@ -18,7 +18,7 @@ namespace Elvezo.Core.Tests
             new Series<DateTime, decimal> { { DateTime.MinValue, 0.12m } }.Build();
 
         [Fact]
-        public void J16_DiscountFactorsRepository_forward_and_back()
+        public void DiscountFactorsRepository_forward_and_back()
         {
             var series = new Series<DateTime, decimal> { { D(2020, 1, 1), 0.02m }, { D(2021, 1, 1), 0.03m } }.Build();
             var rates = DiscountFactorsCore.RatesForEachTime(series, D(2020, 7, 1), D(2021, 7, 1)).ToList();

@@ -8,7 +8,7 @@ namespace Elvezo.Core.Tests
     public class ExtensionsTests
     {
         [Fact]
-        public void J27_numeric_helpers_and_validation()
+        public void Numeric_helpers_and_validation()
         {
             Assert.Equal(new[] { 1, 3, 6 }, new[] { 1, 2, 3 }.Cumsum());
             Assert.Equal(new[] { 2, 3 }, new[] { 1, 2, 3 }.Cumsum().Diff());

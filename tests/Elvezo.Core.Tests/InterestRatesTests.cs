@@ -9,7 +9,7 @@ namespace Elvezo.Core.Tests
     public class InterestRatesTests
     {
         [Fact]
-        public void J15_Interest_rate_conventions_and_rate_calculators()
+        public void Interest_rate_conventions_and_rate_calculators()
         {
             Assert.Equal(0.0094888, InterestRateConventions.CompoundsToAnnual.TransformYearlyRateToTermRate(0.12m, 1), 7);
             Assert.Equal(0.12m, InterestRateConventions.CompoundsToAnnual.TransformYearlyRateToTermRateDecimal(0.12m, 12), 12);

@@ -7,7 +7,7 @@ namespace Elvezo.Core.Tests
     public class InterpolationTests
     {
         [Fact]
-        public void J12_Interpolations_direct_and_as_delegates()
+        public void Interpolations_direct_and_as_delegates()
         {
             var linear = Interpolations.Linear(new[] { 0.0, 2.0 }, new[] { 10.0, 20.0 });
             Assert.Equal(12.5, linear.Interpolate(0.5));

@@ -23,7 +23,7 @@ namespace Elvezo.Core.Tests
             CashflowCalculatorGrowth.Calculate(builder.Build(), D(2021, 1, 1), to).Select(x => x.PaymentPrimo.Amount).ToArray();
 
         [Fact]
-        public void J23_CashflowCalculatorContext_terms()
+        public void CashflowCalculatorContext_terms()
         {
             var terms = new CashflowCalculatorContext.Builder()
                 .WithEvents(TermType.SinglePayment, D(2021, 2, 15))
@@ -39,7 +39,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J24_CashflowCalculatorGrowth_deposits_stops_and_growth()
+        public void CashflowCalculatorGrowth_deposits_stops_and_growth()
         {
             var grown = PrimoPayments(new CashflowCalculatorContext.Builder()
                 .WithPrimo(Primo(100m)).WithUltimo(new NoPayment()).WithGrowth(Percent.FromPercent(10)), D(2022, 3, 1));
@@ -99,7 +99,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J25_CashflowCalculatorWithBalance_stops_at_target()
+        public void CashflowCalculatorWithBalance_stops_at_target()
         {
             var context = new CashflowCalculatorContext.Builder()
                 .WithUltimo(new DepositCashflowAction.Builder(1000m, PeriodAt.Ultimo).Build())

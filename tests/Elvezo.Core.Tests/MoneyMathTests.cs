@@ -29,7 +29,7 @@ namespace Elvezo.Core.Tests
             statements[time, type].Amount.Amount;
 
         [Fact]
-        public void J17_Deposit_cumulative_sums_and_broken_terms()
+        public void Deposit_cumulative_sums_and_broken_terms()
         {
             Assert.Equal(12000m, Monthly1000.MakeBuilder().Build().CumulativeSum(D(2020, 1, 1), Ultimo(2020)).NominalBalance);
             var withRate = Monthly1000.MakeBuilder().WithRate(Percent.FromPercent(12)).Build().CumulativeSum(D(2020, 1, 1), Ultimo(2020));
@@ -48,7 +48,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J18_Saving_growth_nominal_and_real()
+        public void Saving_growth_nominal_and_real()
         {
             var saving = new Saving.Builder().WithRate(Percent.FromPercent(12)).WithInflation(Percent.FromPercent(2))
                 .WithStartBalance(1000m).Build().Calculate(D(2020, 1, 1), D(2021, 1, 1));
@@ -63,7 +63,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J19_SegmentCalculator_yearly_statement()
+        public void SegmentCalculator_yearly_statement()
         {
             var statements = Statement().Build().Calculator;
             Assert.Equal(12000m, Amount(statements, Ultimo(2020), TermType.Deposit));
@@ -103,7 +103,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J20_AccountStream_yearly_statement()
+        public void AccountStream_yearly_statement()
         {
             var stream = new AccountStream.Builder(D(2020, 1, 1), D(2023, 1, 1))
                 .WithDeposit(Monthly1000)
@@ -161,7 +161,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J22_statement_cache_lazy_and_eager()
+        public void Statement_cache_lazy_and_eager()
         {
             var statements = new SegmentCalculator.Builder(D(2020, 1, 1), D(2021, 1, 1)).WithDeposit(Monthly1000).Build().Calculator;
             Assert.False(statements.Done);

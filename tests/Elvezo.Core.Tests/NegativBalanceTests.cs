@@ -9,7 +9,7 @@ namespace Elvezo.Core.Tests
     public class NegativBalanceTests
     {
         [Fact]
-        public void J21_StopAtZero_finds_the_date_the_balance_reaches_zero()
+        public void StopAtZero_finds_the_date_the_balance_reaches_zero()
         {
             var savings = new[] { new Saving.Builder().WithStartBalance(10000m).Build() };
             var withdrawals = new[] { new Deposit(-1000m, 12, PeriodAt.Ultimo).MakeBuilder().Build() };

@@ -11,7 +11,7 @@ namespace Elvezo.Core.Tests
         private static readonly DateTime Jan = new DateTime(2020, 1, 1);
 
         [Fact]
-        public void J2_Payments_operators_rounding_and_statuses()
+        public void Payments_operators_rounding_and_statuses()
         {
             Assert.Equal(new Payment(150m, Jan), new Payment(100m, Jan) + new Payment(50m, Jan));
             Assert.Equal(new Payment(50m, Jan), new Payment(100m, Jan) - 50m);

@@ -16,7 +16,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J14_seeded_sources_repeat_and_samplers_are_standard_normal()
+        public void Seeded_sources_repeat_and_samplers_are_standard_normal()
         {
             var first = new XorShiftRandom(42);
             var second = new XorShiftRandom(42);

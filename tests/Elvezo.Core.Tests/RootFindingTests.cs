@@ -7,7 +7,7 @@ namespace Elvezo.Core.Tests
     public class RootFindingTests
     {
         [Fact]
-        public void J13_Secant_and_Brent_find_the_root_of_x2_minus_2()
+        public void Secant_and_Brent_find_the_root_of_x2_minus_2()
         {
             Func<double, double> square = x => x * x - 2;
             var secant = RootFindingMethods.SecantMethod(1, 2, square, 100, 1e-12, 1e-12);

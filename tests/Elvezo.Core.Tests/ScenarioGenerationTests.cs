@@ -12,7 +12,7 @@ namespace Elvezo.Core.Tests
     public class ScenarioGenerationTests
     {
         [Fact]
-        public void J26_scenarios_generated_into_a_repository()
+        public void Scenarios_generated_into_a_repository()
         {
             IScenarioRepository repository = new ScenarioRepository();
             var generator = new ScenarioGenerator();

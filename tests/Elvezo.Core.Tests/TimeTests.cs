@@ -20,7 +20,7 @@ namespace Elvezo.Core.Tests
         private static readonly IDateGenerator Monthly = new DateGenerator(12, 0, 0, FirstTermRules.PassThrough);
 
         [Fact]
-        public void J3_DateGenerator_terms_ultimo_and_cache()
+        public void DateGenerator_terms_ultimo_and_cache()
         {
             Assert.Equal(D(2020, 2, 1), Monthly.NextTerm(D(2020, 1, 15)));
             Assert.Equal(D(2020, 3, 1), Monthly.NextTerm(D(2020, 2, 1)));
@@ -46,7 +46,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J4_FirstTermRules_through_a_generators_FirstTerm()
+        public void FirstTermRules_through_a_generators_FirstTerm()
         {
             DateTime First(FirstTermRule rule, int termsPrYear, DateTime start) =>
                 new DateGenerator(termsPrYear, firstTermRule: rule).FirstTerm(start);
@@ -63,7 +63,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J5_schedules_over_a_span()
+        public void Schedules_over_a_span()
         {
             var yearly = new DateGenerator(1, 0, 0, FirstTermRules.PassThrough);
             Assert.Equal(new[] { D(2020, 3, 15), D(2021, 1, 1), D(2022, 1, 1) }, 2.Years().Dates(D(2020, 3, 15), false, yearly));
@@ -98,7 +98,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J6_Danish_business_days_roll_over_holidays()
+        public void Danish_business_days_roll_over_holidays()
         {
             // Maundy Thursday 2021 to Easter Monday.
             Assert.Equal(D(2021, 4, 6), D(2021, 4, 1).ThisOrNext());
@@ -111,7 +111,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J7_day_boundaries()
+        public void Day_boundaries()
         {
             var end = new DateTime(2020, 1, 5, 23, 59, 59);
             Assert.Equal(new DateTime(2020, 1, 6, 23, 59, 59), end.EndOfDay(1));
@@ -130,7 +130,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J8_day_count_conventions()
+        public void Day_count_conventions()
         {
             var yearly = new DateGenerator(1);
             Assert.Equal(1.0, DayCountConvention.ActualActual.PeriodsFromTo(D(2020, 12, 1), Ultimo2020, Monthly));
@@ -147,7 +147,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J9_month_based_time()
+        public void Month_based_time()
         {
             var march = new MonthTime(2020, 3);
             Assert.Equal("01P 2021", (march + 10).ToString());
@@ -187,7 +187,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J10_month_based_frequencies()
+        public void Month_based_frequencies()
         {
             Assert.True(Frequency.QuarterlyPrimo.Occurs(new MonthTime(2020, 4)));
             Assert.False(Frequency.QuarterlyPrimo.Occurs(new MonthTime(2020, 5)));
@@ -206,7 +206,7 @@ namespace Elvezo.Core.Tests
         }
 
         [Fact]
-        public void J11_time_series()
+        public void Time_series()
         {
             var ts = new Series<int, decimal> { { 2020, 1m }, { 2022, 3m } }.Build();
             Assert.Equal(1m, ts[2021]);
