@@ -50,7 +50,7 @@ namespace Elvezo.Core.MoneyMath.Calculator
         public ICashflowAction TransformCashflowAction(ICashflowAction action, DateTime fromTime) =>
             (Inflation == null) ? action : action.Transform(fromTime, DiscountFactors, Rounding);
 
-        public DateTime? PresentTime(DateTime fromTime) => HasInflation && !IsNominal ? (DateTime?)fromTime : null;
+        public DateTime? PresentTime(DateTime fromTime) => HasInflation && !IsNominal ? fromTime : null;
         
         private CashflowCalculatorContext(
             ICashflowAction primo,

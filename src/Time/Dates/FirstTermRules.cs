@@ -48,7 +48,7 @@ namespace Elvezo.Core.Time.Dates
         
         public static FirstTermRule OneMonthBefore = (startDate, dateGenerator) =>
         {
-            var numMonth = startDate.Month % (12 / (int)dateGenerator.TermsPrYear);
+            var numMonth = startDate.Month % (12 / dateGenerator.TermsPrYear);
             
             if (numMonth == 0)
                 return dateGenerator.NextTerm(dateGenerator.NextTerm(startDate));
